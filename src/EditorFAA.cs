@@ -1,0 +1,9 @@
+using FAA;
+using UnityEngine;
+
+public class EditorFAA : FAASystem
+{
+	public EditorFAA ()
+	{
+	}
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+using Toolbox;
+using Spine;
+
+/// <summary>
+/// Tab with no behaviour beyond the UITab base.
+/// </summary>
+public class WeeklyTab : UITab {
+    protected override void Awake(){
+        base.Awake();
+    }
+
+    protected override void Start(){
+        base.Start();
+    }
+
+    public override void Show(){
+        base.Show();
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class iOSCB : CommonCB
+{
+	public iOSCB()
+	{
+	}
+}

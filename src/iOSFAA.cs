@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to the base, so every ad and analytics call on this platform does nothing.
+/// </summary>
+public class iOSFAA : FAASystem
+{
+    public iOSFAA()
+    {
+    }
+}
