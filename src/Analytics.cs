@@ -305,7 +305,7 @@ public class Analytics : MyMonoBehaviour
 
     private void OnPurchaseProductEnded(IAP.Product product, IAP.PurchaseResult result)
     {
-        if (result == IAP.PurchaseResult.Success)
+        if (result == IAP.PurchaseResult.Succeeded)
         {
             // Assumes every purchasable product maps to a shop item. A null result would throw on
             // the next line.

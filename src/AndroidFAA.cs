@@ -9,7 +9,7 @@ public class AndroidFAA : FAASystem
 {
 	private int numQueuedEvends;
 	private string _key;
-	private Ads __ads;
+	private FAA.Ads __ads;
 	private bool _sessionActive;
 
 	public AndroidFAA ()
@@ -27,10 +27,10 @@ public class AndroidFAA : FAASystem
 		base.OnDestroy ();
 	}
 
-	public override void Init (string key, Ads ads, bool analytics)
+	public override void Init (string key, FAA.Ads ads, bool analytics)
 	{
 		INIT (key, ads, analytics);
-		FlurryAndroid.onStartSession (key, ads == Ads.None ? false : true, false);
+		FlurryAndroid.onStartSession (key, ads == FAA.Ads.None ? false : true, false);
 		_key = key;
 		__ads = ads;
 		_sessionActive = true;
@@ -108,7 +108,7 @@ public class AndroidFAA : FAASystem
 	{
 		if (!_sessionActive)
 		{
-			FlurryAndroid.onStartSession (_key, __ads == Ads.None ? false : true, false);
+			FlurryAndroid.onStartSession (_key, __ads == FAA.Ads.None ? false : true, false);
 		}
 	}
 
@@ -126,7 +126,7 @@ public class AndroidFAA : FAASystem
 
 	public override bool FetchAd (string space, AdType type, Action<bool, string> onCompletionAction)
 	{
-		if (_ads == Ads.None)
+		if (_ads == FAA.Ads.None)
 		{
 			return false;
 		}
@@ -155,7 +155,7 @@ public class AndroidFAA : FAASystem
 
 	public override bool ShowBannerAd (string space, AdType type)
 	{
-		if (_ads == Ads.None)
+		if (_ads == FAA.Ads.None)
 		{
 			return false;
 		}
@@ -166,7 +166,7 @@ public class AndroidFAA : FAASystem
 
 	public override bool ShowFullscreenAd (string space, Action<bool, string> onCompletionAction, bool isReward = false)
 	{
-		if (_ads == Ads.None)
+		if (_ads == FAA.Ads.None)
 		{
 			return false;
 		}
@@ -199,7 +199,7 @@ public class AndroidFAA : FAASystem
 
 	public override bool RemoveAd (string space)
 	{
-		if (_ads == Ads.None)
+		if (_ads == FAA.Ads.None)
 		{
 			return false;
 		}

@@ -324,7 +324,7 @@ public class BoostsTab : UITab
 	}
 
     /// <summary>
-    /// Uses the shared popup; Action1 starts the nut top-up, any other result cancels.
+    /// Uses the shared popup; Ok starts the nut top-up, any other result cancels.
     /// </summary>
     private void CallToAction(int cost, Action onSuccess)
 	{
@@ -336,7 +336,7 @@ public class BoostsTab : UITab
 		// Buy them behind
 		Action<PopupResult> onPopupResult = (PopupResult popupResult) =>
 		{
-			if (popupResult == PopupResult.Action1)
+			if (popupResult == PopupResult.Ok)
 			{
 				IAPHelper.CallToAction(CurrencyType.Nuts, cost, (IAPHelper.CallToActionResult callToActionResult) =>
 				{

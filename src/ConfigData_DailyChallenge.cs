@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using P31RestKit;
 
 /// <summary>
 /// Days are kept in XML order; nothing checks the count.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using P31RestKit;
 
 /// <summary>
 /// Cars and drivers come from separate lists and are merged into one list for lookups.

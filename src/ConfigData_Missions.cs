@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using P31RestKit;
 
 /// <summary>
 /// Mission settings, one set per list entry in XML order.

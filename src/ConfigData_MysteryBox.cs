@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using UnityEngine;
-using P31RestKit;
 
 /// <summary>
 /// Regular and special prize lists share the same prize shape and are both prepared in Init.

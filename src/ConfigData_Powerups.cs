@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
 using UnityEngine;
-using P31RestKit;
 
 /// <summary>
 /// Power-up settings, each with its own list of upgrade levels.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using P31RestKit;
 
 [Serializable]
 public class ConfigData_PromoCodes : ConfigData

@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using P31RestKit;
 
 [Serializable]
 public class ConfigData_Promotions : ConfigData

@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using P31RestKit;
 
 /// <summary>
 /// Each section starts as an empty object, so a section missing from XML is still not null.

@@ -1,6 +1,5 @@
 using System;
 using System.Xml.Serialization;
-using P31RestKit;
 
 /// <summary>
 /// Has no Init of its own, so the base does nothing for it.

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.Linq;
 using UnityEngine;
-using P31RestKit;
 
 /// <summary>
 /// Shop items are set up per category and then flattened into filtered views.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using P31RestKit;
 
 /// <summary>
 /// Start moment split into separate fields; nothing here checks that they form a valid date.

@@ -48,7 +48,7 @@ public class FacebookMe : MonoBehaviour
 	}
 
 
-	void OnApplicationPaused(bool isPaused)
+	void OnApplicationPause(bool isPaused)
 	{
 		if (!isPaused)
 		{

@@ -44,7 +44,7 @@ public class FacebookScoreRetriever : MonoBehaviour
 	}
 
 
-	void OnApplicationPaused(bool isPaused)
+	void OnApplicationPause(bool isPaused)
 	{
 		if (!isPaused)
 		{

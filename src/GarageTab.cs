@@ -620,7 +620,7 @@ public class GarageTab : UITab
         Action<PopupResult> onResult = 
           (PopupResult popupResult) =>
         {
-          if (popupResult == PopupResult.PositiveButton)
+          if (popupResult == PopupResult.Ok)
           {
             IAPHelper.CallToAction(
               CurrencyType.Nuts,
@@ -755,6 +755,7 @@ public class GarageTab : UITab
 
     // Move camera to next scrolling list
     scrollingCamera.transform.SetLocalPositionY(_scrollingLists[toMode].highlighted.cameraY);
+    cameraScroller.max = (_scrollingLists[toMode].elements.Count - 1) * YStep;
 
     // Set next list transform
     transform = _scrollingLists[toMode].transform;

@@ -171,11 +171,11 @@ public class HudTab : UITab
         UIHelper.SetText(Popup.instance.titleText, Text.Get("not_enough_spanners"));
         UIHelper.SetText(Popup.instance.mainText, Text.Get("get_more_spanners"));
         
-        // Button One goes to the shop with the missing cost. Any other answer, and a shop result
+        // Ok goes to the shop with the missing cost. Any other answer, and a shop result
         // other than Success, ends the run.
         System.Action<PopupResult> popupCompleteHandler = (PopupResult popupResult) =>
         {
-            if (popupResult == PopupResult.One)
+            if (popupResult == PopupResult.Ok)
             {
                 IAPHelper.CallToAction(CurrencyType.Spanners, cost,
                 (IAPHelper.CallToActionResult callToActionResult) =>
@@ -245,6 +245,11 @@ public class HudTab : UITab
                 break;
 
             case GameStateTransition.Resurrecting_To_Playing:
+                break;
+
+            case GameStateTransition.Playing_To_Ended:
+            case GameStateTransition.SaveMe_To_Ended:
+                UI.instance.Forward(UI.instance.missionSummaryScreen);
                 break;
 
             case GameStateTransition.Playing_To_RestartingTutorial:

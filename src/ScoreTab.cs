@@ -144,7 +144,7 @@ public class ScoreTab : UITab
 
         System.Action<PopupResult> popupCompleteHandler = (PopupResult popupResult) =>
         {
-            if (popupResult == PopupResult.One)
+            if (popupResult == PopupResult.Ok)
             {
                 ConfigData_Shop_Item item = Shop.instance.FindCategoryItemWithId(ShopCategoryId.BoostsSpecial, "NutDoubler");
 

@@ -199,7 +199,7 @@ public class SocialBrag : MyMonoBehaviour
 	{
 		var nutReward = Config.misc.socialBragNutReward;
 		var spannerReward = Config.misc.socialBragSpannerReward;
-		Currency.instance.IncreaseBy(isNuts ? CurrencyType.Nuts : CurrencyType.Spanner, isNuts ? nutReward : spannerReward);
+		Currency.instance.IncreaseBy(isNuts ? CurrencyType.Nuts : CurrencyType.Spanners, isNuts ? nutReward : spannerReward);
 		// Saved immediately so the granted currency survives if the app is closed.
 		PersistentData.instance.Save(true);
 	}
@@ -216,7 +216,7 @@ public class SocialBrag : MyMonoBehaviour
 	private void OnShareDialogSucceeded(Dictionary<string, object> dic) 
 	{
 		Utils.logObject(dic);
-		GiveFacebookReward();
+		if (_canGiveFacebookReward) GiveFacebookReward();
 	}
 
 	#endregion

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Toolbox;
-using Spine;
 
 /// <summary>
 /// Tab with no behaviour beyond the UITab base.

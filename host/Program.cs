@@ -1,0 +1,147 @@
+// The start: does the engine's part and no more. It builds the objects the boot scene holds, with
+// their inspector values, then runs frames for the game seconds given (default 10).
+// Settings (environment): GAME_SAVE_PATH (save folder), GAME_TEST_BUCKET_URL and
+// GAME_LIVE_BUCKET_URL (data download servers; none by default).
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+
+public static class Program
+{
+	public static int Main(string[] args)
+	{
+		float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 10f;
+		Application.persistentDataPath = Setting("GAME_SAVE_PATH", Path.Combine(Path.GetTempPath(), "game-save"));
+		Console.WriteLine("Save folder: " + Application.persistentDataPath);
+		global::Main.onStartDone += () => Console.WriteLine("Start done at frame " + Time.frameCount);
+		BuildBootScene();
+		Engine.Run(seconds);
+		Console.WriteLine(string.Format("Ran {0} frames; loading progress reached {1}; scenes asked for: {2}",
+			Time.frameCount, _loadingProgress, string.Join(", ", Application.loadedLevels)));
+		return 0;
+	}
+
+	private static float _loadingProgress;
+
+	public static string Setting(string name, string fallback)
+	{
+		string value = Environment.GetEnvironmentVariable(name);
+		return string.IsNullOrEmpty(value) ? fallback : value;
+	}
+
+	/// <summary>
+	/// The shipped data folder, data/android, found from the working folder or the program's.
+	/// </summary>
+	public static string FindDataFolder()
+	{
+		foreach (string start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
+		{
+			for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
+			{
+				string path = Path.Combine(dir.FullName, "data", "android");
+				if (Directory.Exists(path))
+				{
+					return path;
+				}
+			}
+		}
+		throw new DirectoryNotFoundException("data/android");
+	}
+
+	public static DataAsset LoadDataAsset()
+	{
+		var list = ScriptableObject.CreateInstance<DataListAsset>();
+		list.name = "android";
+		string[] files = Directory.GetFiles(FindDataFolder());
+		list.textAssets = Array.ConvertAll(files, f => new TextAsset(Path.GetFileNameWithoutExtension(f), File.ReadAllText(f)));
+		var asset = ScriptableObject.CreateInstance<DataAsset>();
+		asset.android = list;
+		return asset;
+	}
+
+	/// <summary>
+	/// The boot scene: its objects are filled in while inactive and then woken together, as a
+	/// scene load would.
+	/// </summary>
+	public static GameObject BuildBootScene()
+	{
+		var splash = new GameObject("Boot");
+		splash.AddComponent<Boot>();
+
+		var loading = new GameObject("Loading");
+		loading.SetActive(false);
+		Loading l = loading.AddComponent<Loading>();
+		l.root = new GameObject("Root");
+		l.root.transform.parent = loading.transform;
+		l.root.SetActive(false);
+		l.bar = new GameObject("Bar").transform;
+		l.bar.parent = l.root.transform;
+		loading.SetActive(true);
+
+		var root = new GameObject("Main");
+		root.SetActive(false);
+		DataAsset dataAsset = LoadDataAsset();
+		root.AddComponent<Data>().dataAsset = dataAsset;
+		DataDownload download = root.AddComponent<DataDownload>();
+		download.dataAsset = dataAsset;
+		download.testBucketUrl = Setting("GAME_TEST_BUCKET_URL", string.Empty);
+		download.liveBucketUrl = Setting("GAME_LIVE_BUCKET_URL", string.Empty);
+		root.AddComponent<Config>();
+		root.AddComponent<PersistentData>();
+		root.AddComponent<MyInput>();
+		root.AddComponent<Settings>();
+		root.AddComponent<GameStateManager>();
+		root.AddComponent<Currency>();
+		root.AddComponent<Garage>();
+		root.AddComponent<Shop>();
+		root.AddComponent<ShopIAP>();
+		root.AddComponent<Multiplier>();
+		root.AddComponent<BoostsManager>();
+		root.AddComponent<PowerupManager>();
+		root.AddComponent<Powerups>();
+		root.AddComponent<Missions>();
+		root.AddComponent<DailyChallenge>();
+		root.AddComponent<WeeklyChallenge>();
+		root.AddComponent<PromoCodes>();
+		root.AddComponent<CurrentGame>();
+		root.AddComponent<Tutorial>();
+		root.AddComponent<Shield>();
+		root.AddComponent<SaveMe>();
+		root.AddComponent<Stig>();
+		root.AddComponent<MusicController>();
+		root.AddComponent<SfxController>();
+		root.AddComponent<ScoreTable>();
+		root.AddComponent<ProfilePictureCache>().urlFormat = "https://graph.facebook.com/{0}/picture";
+		root.AddComponent<FacebookMe>();
+		root.AddComponent<FacebookScoreReporter>();
+		root.AddComponent<FacebookScoreRetriever>();
+		root.AddComponent<CBManager>().android_amazon = new CBManager.Config { appId = "app", appSignature = "signature" };
+		root.AddComponent<FAAManager>().android = new FAAManager.Config { key = "key", ads = FAA.Ads.Flurry };
+		root.AddComponent<FBManager>().android = new FBManager.Settings();
+		root.AddComponent<TWManager>().android = new TWManager.Config { disabled = true };
+		root.AddComponent<SocialGamingManager>().android = new SocialGamingManager.Config { disabled = true };
+		root.AddComponent<FuseboxxSystem>();
+		root.AddComponent<VGLManager>().android = new VGLManager.Config { disabled = true };
+		root.AddComponent<Ads>();
+		root.AddComponent<Analytics>();
+		root.AddComponent<TextEntry>();
+		root.AddComponent<Alert>();
+		root.AddComponent<global::Main>();
+
+		var car = new GameObject("PlayerCar");
+		car.transform.parent = root.transform;
+		PlayerCar playerCar = car.AddComponent<PlayerCar>();
+		playerCar.carGfx = car.AddComponent<CarGfx>();
+		playerCar.carGfx.chassis = car.transform;
+		playerCar.carGfx.chassisAnimation = car.AddComponent<Animation>();
+		playerCar.carGfx.helmetAnimation = car.AddComponent<Animation>();
+		var chunks = new GameObject("Chunks");
+		chunks.transform.parent = root.transform;
+		chunks.AddComponent<ChunkManager>();
+
+		root.SetActive(true);
+		global::Main.onStartDone += () => _loadingProgress = Loading.instance.progress;
+		return root;
+	}
+}

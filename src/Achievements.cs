@@ -1,0 +1,6 @@
+using System;
+
+public static class Achievements
+{
+	public static Action<int> onCompleted;
+}

@@ -1,0 +1,6 @@
+public enum AudioClipId
+{
+	BeatFriendScore,
+	Resume321,
+	ResumeGo,
+}

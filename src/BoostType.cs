@@ -1,0 +1,7 @@
+public enum BoostType
+{
+	IndestructableCar,
+	MultiplierPlus5,
+	MysteryBox,
+	NutDoubler,
+}

@@ -1,0 +1,8 @@
+namespace CB
+{
+	public enum FinishType
+	{
+		Close,
+		Click,
+	}
+}

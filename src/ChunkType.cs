@@ -1,0 +1,5 @@
+public enum ChunkType
+{
+	Normal,
+	StigEasy,
+}

@@ -1,0 +1,10 @@
+public enum CurrentGameMetric
+{
+	Points,
+	Seconds,
+	Nuts,
+	Spanners,
+	MysteryBoxes,
+	Cogs,
+	Helmets,
+}

@@ -1,0 +1,5 @@
+public enum DailyChallengePrize
+{
+	Nuts,
+	MysteryBox,
+}

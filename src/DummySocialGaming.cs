@@ -1,0 +1,6 @@
+public class DummySocialGaming : SocialGamingSystem
+{
+	public DummySocialGaming()
+	{
+	}
+}

@@ -1,0 +1,6 @@
+public class DummyTW : TWSystem
+{
+	public DummyTW()
+	{
+	}
+}

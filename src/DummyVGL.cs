@@ -1,0 +1,6 @@
+public class DummyVGL : VGLSystem
+{
+	public DummyVGL()
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace FAA
+{
+	public enum AdType
+	{
+		Fullscreen,
+		BannerTop,
+		BannerBottom,
+	}
+}

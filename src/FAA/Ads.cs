@@ -1,0 +1,8 @@
+namespace FAA
+{
+	public enum Ads
+	{
+		None,
+		Flurry,
+	}
+}

@@ -1,0 +1,11 @@
+namespace FB
+{
+	public enum PostType
+	{
+		Message,
+		MessageWithLink,
+		MessageWithLinkAndLinkToImage,
+		Photo,
+		PhotoToAlbum,
+	}
+}

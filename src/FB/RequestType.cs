@@ -1,0 +1,10 @@
+namespace FB
+{
+	public enum RequestType
+	{
+		Get,
+		Post,
+		Put,
+		Delete,
+	}
+}

@@ -1,0 +1,11 @@
+public enum GameState
+{
+	Idle,
+	Playing,
+	Paused,
+	Resuming,
+	SaveMe,
+	Resurrecting,
+	RestartingTutorial,
+	Ended,
+}

@@ -1,0 +1,5 @@
+public enum GarageItemType
+{
+	Car,
+	Driver,
+}

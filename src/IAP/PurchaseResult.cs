@@ -1,0 +1,9 @@
+namespace IAP
+{
+	public enum PurchaseResult
+	{
+		Succeeded,
+		Cancelled,
+		Failed,
+	}
+}

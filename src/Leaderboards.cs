@@ -1,0 +1,4 @@
+public static class Leaderboards
+{
+	public const string id = "highscore";
+}

@@ -1,0 +1,6 @@
+using System;
+
+public class MissionBoxGroup : MyMonoBehaviour
+{
+	public Action<int> onSkipMission;
+}

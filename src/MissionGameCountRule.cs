@@ -1,0 +1,6 @@
+public enum MissionGameCountRule
+{
+	Unknown,
+	OneGame,
+	SeveralGames,
+}

@@ -1,0 +1,6 @@
+public enum MissionSingleGameRepeatRule
+{
+	Unknown,
+	Any,
+	Consecutive,
+}

@@ -1,0 +1,7 @@
+public enum MissionTargetRule
+{
+	Unknown,
+	Exact,
+	Range,
+	Threshold,
+}

@@ -1,0 +1,11 @@
+public enum MissionType
+{
+	Unknown,
+	Points,
+	Seconds,
+	Nuts,
+	Spanners,
+	MysteryBoxes,
+	Cogs,
+	Helmets,
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class MyScriptableObject : ScriptableObject
+{
+	protected virtual void OnEnable()
+	{
+	}
+}

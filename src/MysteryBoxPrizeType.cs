@@ -1,0 +1,8 @@
+public enum MysteryBoxPrizeType
+{
+	Nuts,
+	Spanners,
+	IndestructableCar,
+	MultiplierPlus5,
+	Driver,
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// The badge on a nav button.
+/// </summary>
+public class NavButtonAlert : MonoBehaviour
+{
+	public SpriteMeshGlyphExt label;
+}

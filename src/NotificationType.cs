@@ -1,0 +1,11 @@
+public enum NotificationType
+{
+	Unknown,
+	DailyChallengeProgress,
+	DailyChallengeComplete,
+	MissionComplete,
+	MissionSetComplete,
+	MissionHint,
+	WeeklyChallengeComplete,
+	WeeklyChallengeProgress,
+}

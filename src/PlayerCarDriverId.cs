@@ -1,0 +1,10 @@
+public enum PlayerCarDriverId
+{
+	Unknown,
+	ComingSoon,
+	Classic,
+	Racer,
+	Stripes,
+	Flames,
+	Gold,
+}

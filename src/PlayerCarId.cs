@@ -1,0 +1,9 @@
+public enum PlayerCarId
+{
+	Unknown,
+	ComingSoon,
+	Hatchback,
+	Roadster,
+	Buggy,
+	Van,
+}

@@ -1,0 +1,6 @@
+public enum PopupButtonConfig
+{
+	OneButton,
+	TwoButtons,
+	GooglePlay,
+}

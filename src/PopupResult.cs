@@ -1,0 +1,7 @@
+public enum PopupResult
+{
+	Ok,
+	Cancel,
+	GooglePlayLeaderboards,
+	GooglePlayAchievements,
+}

@@ -1,0 +1,7 @@
+public enum PowerupType
+{
+	MegaNut,
+	RocketRobin,
+	Hoover,
+	MultiplierTimes2,
+}

@@ -1,0 +1,7 @@
+public enum SceneryPropPlacement
+{
+	Center,
+	Left,
+	Right,
+	LeftAndRight,
+}

@@ -1,0 +1,6 @@
+public enum SceneryPropType
+{
+	Dummy,
+	T1,
+	T2,
+}

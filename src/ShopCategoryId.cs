@@ -1,0 +1,9 @@
+public enum ShopCategoryId
+{
+	BankSpecial,
+	Nuts,
+	Spanners,
+	BoostsSpecial,
+	SingleUse,
+	Powerups,
+}

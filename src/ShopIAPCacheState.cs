@@ -1,0 +1,7 @@
+public enum ShopIAPCacheState
+{
+	NotRequested,
+	Requesting,
+	ProductsAvailable,
+	Failed,
+}

@@ -1,0 +1,9 @@
+namespace SocialGaming
+{
+	public enum LeaderboardTimeScope
+	{
+		Today,
+		Week,
+		AllTime,
+	}
+}

@@ -1,0 +1,8 @@
+public enum TaskState
+{
+	Created,
+	Running,
+	Paused,
+	Finished,
+	Killed,
+}

@@ -1,0 +1,8 @@
+namespace VGL
+{
+	public enum AdType
+	{
+		Normal,
+		Incentivised,
+	}
+}

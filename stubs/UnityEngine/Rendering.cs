@@ -1,0 +1,104 @@
+// Stand-in for the Unity 4 engine API (plain, for running the game's scripts under .NET).
+namespace UnityEngine
+{
+    public class Material : Object
+    {
+        public Material() { }
+
+        public Material(Material source)
+        {
+            _name = source.name; mainTexture = source.mainTexture;
+            mainTextureOffset = source.mainTextureOffset; color = source.color;
+        }
+
+        public Texture mainTexture { get; set; }
+        public Vector2 mainTextureOffset { get; set; }
+        public Color color { get; set; } = Color.white;
+    }
+
+    public class Texture : Object { }
+
+    public class Texture2D : Texture
+    {
+        internal byte[] data;
+
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+
+        public int width { get; private set; }
+        public int height { get; private set; }
+
+        /// <summary>True when data is non-empty; keeps the bytes and reads a PNG's size.</summary>
+        public bool LoadImage(byte[] data)
+        {
+            if (data == null || data.Length == 0) return false;
+            this.data = data;
+            if (data.Length >= 24 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
+            {
+                width = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];
+                height = data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23];
+            }
+            return true;
+        }
+    }
+
+    public class Renderer : Component
+    {
+        [SerializeField] Material _shared;
+        [SerializeField] bool _enabled = true;
+        Material _own;
+
+        public bool enabled { get { return _enabled; } set { _enabled = value; } }
+        public Material sharedMaterial { get { return _shared; } set { _shared = value; _own = null; } }
+
+        /// <summary>First read makes this renderer's own copy of the shared material (or a new one).</summary>
+        public Material material
+        {
+            get
+            {
+                if (_own == null)
+                {
+                    _own = _shared != null ? new Material(_shared) { _name = _shared.name + " (Instance)" } : new Material();
+                    _shared = _own;
+                }
+                return _own;
+            }
+            set { _own = _shared = value; }
+        }
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    /// <summary>Orthographic; the view is centred on transform.position, screen origin bottom-left in pixels.</summary>
+    public class Camera : Behaviour
+    {
+        [field: SerializeField] public bool orthographic { get; set; } = true;
+        [field: SerializeField] public float orthographicSize { get; set; } = 1024f;
+
+        public float aspect { get { return (float)Screen.width / Screen.height; } }
+
+        /// <summary>The first enabled camera on an active object, in creation order.</summary>
+        public static Camera main
+        {
+            get
+            {
+                foreach (var b in Engine.behaviours)
+                    if (b is Camera c && !c.destroyed && c.enabled && c.go.activeInHierarchy) return c;
+                return null;
+            }
+        }
+
+        float UnitsPerPixel { get { return 2f * orthographicSize / Screen.height; } }
+
+        public Vector3 ScreenToWorldPoint(Vector3 position)
+        {
+            var c = transform.position; float u = UnitsPerPixel;
+            return new Vector3(c.x + (position.x - Screen.width * 0.5f) * u, c.y + (position.y - Screen.height * 0.5f) * u, c.z + position.z);
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            var c = transform.position; float u = UnitsPerPixel;
+            return new Vector3((position.x - c.x) / u + Screen.width * 0.5f, (position.y - c.y) / u + Screen.height * 0.5f, position.z - c.z);
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using Xunit;
+
+public class BootTests : World
+{
+	[Fact]
+	public void BootLoadsTheScenesWithTheBarAtSevenEighthsThenStartsTheServices()
+	{
+		float progress = -1f;
+		Main.onStartDone += () => progress = Loading.instance.progress;
+
+		Boot();
+
+		Assert.Equal(0.875f, progress, 3);
+		Assert.Equal(new[] { "Loading", "PlayerMeshPool", "PickupPool", "Cars", "Audio", "Chunks", "Game", "UI", "DevMenu" }, Application.loadedLevels);
+		Assert.True(PersistentData.instance.isLoaded);
+		Assert.Equal(1, FlurryAndroid.sessions.Count);
+		Assert.Equal("app", ChartboostAndroid.appId);
+		Assert.True(FacebookAndroid.initialised);
+	}
+}

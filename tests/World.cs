@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Prime31;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from an empty world: the engine and the plug-in stand-ins reset, the game's
+/// static fields back to their first values, and a new empty save folder.
+/// </summary>
+public abstract class World
+{
+	private static List<KeyValuePair<FieldInfo, object>> _pristine;
+
+	protected World()
+	{
+		Engine.Reset();
+		EtceteraAndroid.Reset();
+		FacebookAndroid.Reset();
+		ChartboostAndroid.Reset();
+		FlurryAndroid.Reset();
+		AmazonIAP.Reset();
+		if (_pristine == null)
+		{
+			_pristine = new List<KeyValuePair<FieldInfo, object>>();
+			foreach (Type type in typeof(Main).Assembly.GetTypes())
+			{
+				if (type.ContainsGenericParameters)
+				{
+					continue;
+				}
+				foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				{
+					if (!field.IsInitOnly && !field.IsLiteral)
+					{
+						_pristine.Add(new KeyValuePair<FieldInfo, object>(field, field.GetValue(null)));
+					}
+				}
+			}
+		}
+		foreach (KeyValuePair<FieldInfo, object> pair in _pristine)
+		{
+			pair.Key.SetValue(null, pair.Value);
+		}
+		string save = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(save);
+		Application.persistentDataPath = save;
+	}
+
+	/// <summary>
+	/// The boot scene as the start builds it, run until Main reports its start done.
+	/// </summary>
+	protected static void Boot()
+	{
+		bool done = false;
+		Main.onStartDone += () => done = true;
+		Program.BuildBootScene();
+		for (int i = 0; i < 600 && !done; ++i)
+		{
+			Engine.Step();
+		}
+		Assert.True(done);
+	}
+}
