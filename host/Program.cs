@@ -72,11 +72,9 @@ public static class Program
 		var loading = new GameObject("Loading");
 		loading.SetActive(false);
 		Loading l = loading.AddComponent<Loading>();
-		l.root = new GameObject("Root");
-		l.root.transform.parent = loading.transform;
+		l.root = Child(loading, "Root");
 		l.root.SetActive(false);
-		l.bar = new GameObject("Bar").transform;
-		l.bar.parent = l.root.transform;
+		l.bar = Child(l.root, "Bar").transform;
 		loading.SetActive(true);
 
 		var root = new GameObject("Main");
@@ -108,7 +106,6 @@ public static class Program
 		root.AddComponent<Tutorial>();
 		root.AddComponent<Shield>();
 		root.AddComponent<SaveMe>();
-		root.AddComponent<Stig>();
 		root.AddComponent<MusicController>();
 		root.AddComponent<SfxController>();
 		root.AddComponent<ScoreTable>();
@@ -129,19 +126,50 @@ public static class Program
 		root.AddComponent<Alert>();
 		root.AddComponent<global::Main>();
 
-		var car = new GameObject("PlayerCar");
-		car.transform.parent = root.transform;
-		PlayerCar playerCar = car.AddComponent<PlayerCar>();
-		playerCar.carGfx = car.AddComponent<CarGfx>();
-		playerCar.carGfx.chassis = car.transform;
-		playerCar.carGfx.chassisAnimation = car.AddComponent<Animation>();
-		playerCar.carGfx.helmetAnimation = car.AddComponent<Animation>();
-		var chunks = new GameObject("Chunks");
-		chunks.transform.parent = root.transform;
-		chunks.AddComponent<ChunkManager>();
+		GameObject car = Child(root, "PlayerCar");
+		car.AddComponent<PlayerCar>().carGfx = AddCarGfx(car);
+		GameObject stigCar = Child(root, "StigCar");
+		stigCar.AddComponent<StigCar>().carGfx = AddCarGfx(stigCar);
+		GameObject stigAnims = Child(root, "StigAnims");
+		stigAnims.AddComponent<Animation>();
+		stigAnims.AddComponent<StigAnims>();
+		Child(root, "Chunks").AddComponent<ChunkManager>();
+		root.AddComponent<GameCamera>();
+		root.AddComponent<Stig>();
+
+		// The meshes are art: each is an empty placeholder named after its id.
+		GameObject pool = Child(root, "PlayerMeshPool");
+		foreach (string id in Enum.GetNames(typeof(PlayerCarId)))
+		{
+			Child(pool, id);
+		}
+		foreach (string id in Enum.GetNames(typeof(PlayerCarDriverId)))
+		{
+			Child(pool, id);
+		}
+		pool.AddComponent<PlayerMeshPool>();
 
 		root.SetActive(true);
 		global::Main.onStartDone += () => _loadingProgress = Loading.instance.progress;
 		return root;
+	}
+
+	private static GameObject Child(GameObject parent, string name)
+	{
+		var go = new GameObject(name);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	/// <summary>
+	/// A car's graphics: the car itself is the chassis, with a helmet below it.
+	/// </summary>
+	private static CarGfx AddCarGfx(GameObject car)
+	{
+		CarGfx gfx = car.AddComponent<CarGfx>();
+		gfx.chassis = car.transform;
+		gfx.chassisAnimation = car.AddComponent<Animation>();
+		gfx.helmetAnimation = Child(car, "Helmet").AddComponent<Animation>();
+		return gfx;
 	}
 }

@@ -14,7 +14,7 @@ public class BootTests : World
 		Assert.Equal(0.875f, progress, 3);
 		Assert.Equal(new[] { "Loading", "PlayerMeshPool", "PickupPool", "Cars", "Audio", "Chunks", "Game", "UI", "DevMenu" }, Application.loadedLevels);
 		Assert.True(PersistentData.instance.isLoaded);
-		Assert.Equal(1, FlurryAndroid.sessions.Count);
+		Assert.Single(FlurryAndroid.sessions);
 		Assert.Equal("app", ChartboostAndroid.appId);
 		Assert.True(FacebookAndroid.initialised);
 	}

@@ -1,0 +1,211 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// Builds objects the way a scene holds them: under an inactive root, each component's empty
+/// public object fields filled with new children (a button gets a 100 x 100 sprite, a touch area
+/// a 100 x 100 size), woken together when the root is activated. Screens and tabs are left for the
+/// test to place.
+/// </summary>
+public static class Scene
+{
+	public static GameObject Root(string name)
+	{
+		var go = new GameObject(name);
+		go.SetActive(false);
+		return go;
+	}
+
+	public static T Add<T>(GameObject parent, string name = null) where T : Component
+	{
+		return (T)Add(typeof(T), parent, name, 3);
+	}
+
+	public static Component Add(Type type, GameObject parent, string name, int depth)
+	{
+		var go = new GameObject(name ?? type.Name);
+		go.transform.parent = parent.transform;
+		go.transform.localPosition = Vector3.zero;
+		Component c = type == typeof(Transform) ? go.transform : go.AddComponent(type);
+		Wire(c, depth);
+		return c;
+	}
+
+	public static void Wire(Component c, int depth)
+	{
+		if (c is Button && c.GetComponent<SpriteMesh>() == null)
+		{
+			c.gameObject.AddComponent<SpriteMesh>().elements = new[] { new SpriteMesh.Element { size = new Vector2(100f, 100f), color = Color.white } };
+		}
+		if (c is TouchTarget t && t.size.x == 0f && t.size.y == 0f)
+		{
+			t.size = new Vector2(100f, 100f);
+		}
+		foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+		{
+			Type type = f.FieldType;
+			if (!typeof(UnityEngine.Object).IsAssignableFrom(type) || (UnityEngine.Object)f.GetValue(c) != null
+				|| typeof(UIScreen).IsAssignableFrom(type) || typeof(UITab).IsAssignableFrom(type) || f.Name == "camera")
+			{
+				continue;
+			}
+			object value = null;
+			if (type == typeof(GameObject))
+			{
+				value = Add(typeof(Transform), c.gameObject, f.Name, 0).gameObject;
+			}
+			else if (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && depth > 0)
+			{
+				value = Add(type, c.gameObject, f.Name, depth - 1);
+			}
+			else if (type == typeof(AnimationClip))
+			{
+				value = new AnimationClip();
+			}
+			else if (type == typeof(Texture2D))
+			{
+				value = new Texture2D(2, 2);
+			}
+			if (value != null)
+			{
+				f.SetValue(c, value);
+			}
+		}
+	}
+
+	/// <summary>
+	/// A touch that begins and ends over the target's screen position, one frame each.
+	/// </summary>
+	public static void Tap(Component target)
+	{
+		Vector2 p = ScreenPosition(target);
+		Input.FeedTouch(0, TouchPhase.Began, p);
+		Engine.Step();
+		Input.FeedTouch(0, TouchPhase.Ended, p);
+		Engine.Step();
+	}
+
+	public static Vector2 ScreenPosition(Component target)
+	{
+		Camera camera = target is TouchTarget t ? t.GetCamera() : Camera.main;
+		return camera.WorldToScreenPoint(target.transform.position);
+	}
+
+	/// <summary>
+	/// A finger that goes down at from and moves to to in steps, then lifts.
+	/// </summary>
+	public static void Drag(Vector2 from, Vector2 to, int steps)
+	{
+		Input.FeedTouch(0, TouchPhase.Began, from);
+		Engine.Step();
+		for (int i = 1; i <= steps; ++i)
+		{
+			Input.FeedTouch(0, TouchPhase.Moved, from + (to - from) * ((float)i / steps));
+			Engine.Step();
+		}
+		Input.FeedTouch(0, TouchPhase.Ended, to);
+		Engine.Step();
+	}
+
+	public static void StepUntil(Func<bool> condition, int maxFrames = 1200)
+	{
+		for (int i = 0; i < maxFrames && !condition(); ++i)
+		{
+			Engine.Step();
+		}
+		if (!condition())
+		{
+			throw new TimeoutException("condition not reached in " + maxFrames + " frames");
+		}
+	}
+}
+
+/// <summary>
+/// The UI scene: a UI with its camera, background, hint bar, popup and home screen (home tab, and
+/// a nav bar of Missions, Mates, Me and Pitstop). Tests add the screens they need, then Start.
+/// </summary>
+public class UiScene
+{
+	public readonly GameObject root;
+	public readonly UI ui;
+	public readonly HomeScreen home;
+	public readonly HomeTab homeTab;
+	public readonly Popup popup;
+	public readonly HintBar hintBar;
+	public readonly NavButton[] homeNav;
+
+	public UiScene()
+	{
+		root = Scene.Root("UI");
+		root.AddComponent<Camera>();
+		ui = root.AddComponent<UI>();
+		ui.background = Scene.Add<SpriteMeshAtlasExt>(root, "Background");
+		hintBar = Scene.Add<HintBar>(root);
+		popup = Scene.Add<Popup>(root);
+		foreach (Button b in new[] { popup.okButton, popup.backButton, popup.googlePlayLeaderboardsButton, popup.googlePlayAchievementsButton })
+		{
+			b.layer = InputLayer.Popup;
+		}
+		popup.okButton.transform.localPosition = new Vector3(-200f, -300f, -10f);
+		popup.backButton.transform.localPosition = new Vector3(200f, -300f, -10f);
+		home = AddScreen<HomeScreen>(new[] { UI.Id.Home }, typeof(HomeTab));
+		homeTab = (HomeTab)home.GetComponentsInChildren<TabGroup>(true)[0].defaultTab;
+		ui.homeScreen = home;
+		homeNav = AddNavButtons(home, UI.Id.Missions, UI.Id.Mates, UI.Id.Me, UI.Id.Pitstop);
+		// The play area: the upper part of the home screen.
+		foreach (TouchBox box in new[] { homeTab.touchBox1, homeTab.touchBox2 })
+		{
+			box.transform.localPosition = new Vector3(0f, 500f, 0f);
+			box.size = new Vector2(1000f, 400f);
+		}
+		homeTab.settingsButton.transform.localPosition = new Vector3(400f, 850f, -1f);
+	}
+
+	/// <summary>
+	/// A screen with a tab group of the given tabs, each with its Fade, the first the default.
+	/// </summary>
+	public T AddScreen<T>(UI.Id[] ids, params Type[] tabTypes) where T : UIScreen
+	{
+		T screen = Scene.Add<T>(root);
+		var group = Scene.Add<TabGroup>(screen.gameObject);
+		for (int i = 0; i < ids.Length; ++i)
+		{
+			var tab = (UITab)Scene.Add(tabTypes[i], group.gameObject, ids[i].ToString(), 3);
+			tab.id = ids[i];
+			tab.gameObject.AddComponent<Fade>();
+			if (i == 0)
+			{
+				group.defaultTab = tab;
+			}
+		}
+		return screen;
+	}
+
+	/// <summary>
+	/// Nav buttons spread along the bottom of the screen, in order.
+	/// </summary>
+	public NavButton[] AddNavButtons(UIScreen screen, params UI.Id[] ids)
+	{
+		var group = Scene.Add<NavButtonGroup>(screen.gameObject);
+		var buttons = new List<NavButton>();
+		for (int i = 0; i < ids.Length; ++i)
+		{
+			var button = Scene.Add<NavButton>(group.gameObject, ids[i].ToString());
+			button.id = ids[i];
+			button.transform.localPosition = new Vector3(-450f + 300f * i, -900f, 0f);
+			buttons.Add(button);
+		}
+		return buttons.ToArray();
+	}
+
+	/// <summary>
+	/// Wakes the scene and runs until the home screen is shown.
+	/// </summary>
+	public void Start()
+	{
+		root.SetActive(true);
+		Scene.StepUntil(() => ui.currentScreen != null);
+	}
+}
