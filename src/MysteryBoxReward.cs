@@ -66,7 +66,7 @@ public class MysteryBoxReward : MyMonoBehaviour
 	/// <summary>
 	/// Each prize's chance is its weight against the sum of all.
 	/// </summary>
-	public static ConfigData_MysteryBox_Prize Draw(List<ConfigData_MysteryBox_Prize> prizes)
+	private static ConfigData_MysteryBox_Prize Draw(List<ConfigData_MysteryBox_Prize> prizes)
 	{
 		int total = 0;
 		foreach (ConfigData_MysteryBox_Prize prize in prizes)

@@ -6,5 +6,6 @@ public enum PlayerCarDriverId
 	Racer,
 	Stripes,
 	Flames,
+	Checks,
 	Gold,
 }

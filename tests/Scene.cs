@@ -184,6 +184,25 @@ public class UiScene
 	}
 
 	/// <summary>
+	/// A screen of its own holding the one tab.
+	/// </summary>
+	public T AddTab<T>(UI.Id id) where T : UITab
+	{
+		UIScreen screen = AddScreen<UIScreen>(new[] { id }, typeof(T));
+		return screen.GetComponentsInChildren<T>(true)[0];
+	}
+
+	/// <summary>
+	/// Goes forward to the tab's screen and waits until it is shown.
+	/// </summary>
+	public void Show(UITab tab)
+	{
+		UIScreen screen = tab.transform.parent.parent.GetComponent<UIScreen>();
+		ui.Forward(screen);
+		Scene.StepUntil(() => ui.currentScreen == screen);
+	}
+
+	/// <summary>
 	/// Nav buttons spread along the bottom of the screen, in order.
 	/// </summary>
 	public NavButton[] AddNavButtons(UIScreen screen, params UI.Id[] ids)
@@ -207,5 +226,74 @@ public class UiScene
 	{
 		root.SetActive(true);
 		Scene.StepUntil(() => ui.currentScreen != null);
+	}
+}
+
+/// <summary>
+/// The parts of the shop and settings tabs that a scene holds beyond their own fields.
+/// </summary>
+public static class Tabs
+{
+	/// <summary>
+	/// A scroll camera below the tab, with a scroller the size of the view below that.
+	/// </summary>
+	public static Camera AddScroller(UITab tab)
+	{
+		Camera camera = Scene.Add<Camera>(tab.gameObject, "ScrollCamera");
+		Scene.Add<CameraScroller>(camera.gameObject).size = new Vector2(1100f, 1600f);
+		return camera;
+	}
+
+	public static void FillGarage(GarageTab garage)
+	{
+		Scene.Add<CameraScroller>(garage.scrollingCamera.gameObject).size = new Vector2(1100f, 1600f);
+		foreach (ConfigData_Garage_Item item in Config.garage.items)
+		{
+			if (!item.comingSoon)
+			{
+				Transform list = item.type == GarageItemType.Car ? garage.allCarButtons : garage.allDriverButtons;
+				ListButton(Scene.Add<Button>(list.gameObject, item.id), garage.scrollingCamera);
+			}
+		}
+		ListButton(garage.comingSoonButton, garage.scrollingCamera);
+		Scene.Add<SpriteMeshAtlasExt>(garage.scrollingAlertRoot.gameObject);
+		foreach (Button mode in new[] { garage.carModeButton, garage.driverModeButton })
+		{
+			mode.gameObject.AddComponent<Animation>().clip = garage.modeButtonAnimation;
+			mode.transform.localPosition = new Vector3(400f, -700f, 0f);
+		}
+		garage.mainButton.transform.localPosition = new Vector3(0f, -500f, 0f);
+	}
+
+	private static void ListButton(Button button, Camera camera)
+	{
+		button.gameObject.AddComponent<SpriteMeshAtlasExt>();
+		button.camera = camera;
+	}
+
+	/// <summary>
+	/// Rows are clones of the templates; each row's buy button sits right of its row button.
+	/// </summary>
+	public static void FillBoosts(BoostsTab boosts)
+	{
+		AddScroller(boosts);
+		boosts.itemToClone.buyButton.transform.localPosition = new Vector3(400f, 0f, 0f);
+	}
+
+	/// <summary>
+	/// The social and restore buttons each sit in a row of their own, which the tab hides or shows.
+	/// </summary>
+	public static void FillSettings(SettingsTab settings)
+	{
+		Button[] buttons = { settings.musicButton, settings.sfxButton, settings.privacyPolicyButton, settings.promoCodeButton, settings.supportButton, settings.creditsButton, settings.gameCircleButton, settings.googlePlayButton, settings.gameCenterButton, settings.restoreButton };
+		for (int i = 0; i < buttons.Length; ++i)
+		{
+			buttons[i].transform.localPosition = new Vector3(0f, 800f - 150f * i, 0f);
+			if (i >= 6)
+			{
+				Transform row = Scene.Add<Transform>(settings.gameObject, "Row");
+				buttons[i].transform.parent = row;
+			}
+		}
 	}
 }

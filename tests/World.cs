@@ -18,6 +18,23 @@ public abstract class World
 
 	protected World()
 	{
+		Reset();
+		string save = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(save);
+		Application.persistentDataPath = save;
+	}
+
+	/// <summary>
+	/// The app closed and started again on the same save folder.
+	/// </summary>
+	protected static void Restart()
+	{
+		Reset();
+		Boot();
+	}
+
+	private static void Reset()
+	{
 		Engine.Reset();
 		EtceteraAndroid.Reset();
 		FacebookAndroid.Reset();
@@ -46,9 +63,6 @@ public abstract class World
 		{
 			pair.Key.SetValue(null, pair.Value);
 		}
-		string save = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(save);
-		Application.persistentDataPath = save;
 	}
 
 	/// <summary>
