@@ -58,10 +58,7 @@ public class EconomyTests : World
 		Boot();
 		Currency.instance.nuts = 10000;
 		var scene = new UiScene();
-		GarageTab garage = scene.AddTab<GarageTab>(UI.Id.Garage);
-		Tabs.FillGarage(garage);
-		scene.Start();
-		scene.Show(garage);
+		GarageTab garage = scene.Open<GarageTab>(UI.Id.Garage, Tabs.FillGarage);
 		Transform chassis = PlayerCar.instance.carGfx.chassis;
 		Button roadster = ListButton(garage.scrollingCarButtonsRoot, "Roadster");
 
@@ -112,11 +109,8 @@ public class EconomyTests : World
 		Boot();
 		Currency.instance.nuts = 5000;
 		var scene = new UiScene();
-		BoostsTab boosts = scene.AddTab<BoostsTab>(UI.Id.Boosts);
-		Tabs.FillBoosts(boosts);
-		MysteryBoxReward box = Scene.Add<MysteryBoxReward>(scene.root);
-		scene.Start();
-		scene.Show(boosts);
+		BoostsTab boosts = scene.Open<BoostsTab>(UI.Id.Boosts, Tabs.FillBoosts);
+		MysteryBoxReward box = scene.mysteryBox;
 		var bought = new List<BoostType>();
 		BoostsTab.onBuySingleUseItem += (type, currency, cost) => bought.Add(type);
 		var prizes = new List<ConfigData_MysteryBox_Prize>();
@@ -162,14 +156,7 @@ public class EconomyTests : World
 		PersistentData.lifetime.maxScore = 12345;
 		PersistentData.lifetime.games = 1042;
 		var scene = new UiScene();
-		StatsTab stats = scene.AddTab<StatsTab>(UI.Id.Stats);
-		stats.rhs = new SpriteMeshGlyphExt[8];
-		for (int i = 0; i < 8; ++i)
-		{
-			stats.rhs[i] = Scene.Add<SpriteMeshGlyphExt>(stats.gameObject);
-		}
-		scene.Start();
-		scene.Show(stats);
+		StatsTab stats = scene.Open<StatsTab>(UI.Id.Stats, Tabs.FillStats);
 
 		Assert.Equal(new[] { "12,345", "0", "1,042", "0", "0", "0", "1/6", "1/4" }, Array.ConvertAll(stats.rhs, t => t.text));
 		Assert.Equal("x1", stats.numerator.text);
@@ -182,10 +169,7 @@ public class EconomyTests : World
 	{
 		Boot();
 		var scene = new UiScene();
-		SettingsTab settings = scene.AddTab<SettingsTab>(UI.Id.Settings);
-		Tabs.FillSettings(settings);
-		scene.Start();
-		scene.Show(settings);
+		SettingsTab settings = scene.Open<SettingsTab>(UI.Id.Settings, Tabs.FillSettings);
 		Assert.True(settings.musicButton.state);
 		Scene.Tap(settings.musicButton);
 		Scene.Tap(settings.sfxButton);
@@ -201,10 +185,7 @@ public class EconomyTests : World
 		Restart();
 		Assert.False(Settings.instance.sfxOn);
 		scene = new UiScene();
-		PauseTab pause = scene.AddTab<PauseTab>(UI.Id.Pause);
-		pause.sfxButton.transform.localPosition = new Vector3(0f, 300f, 0f);
-		scene.Start();
-		scene.Show(pause);
+		PauseTab pause = scene.Open<PauseTab>(UI.Id.Pause, tab => tab.sfxButton.transform.localPosition = new Vector3(0f, 300f, 0f));
 		Assert.False(pause.musicButton.state);
 		Assert.False(pause.sfxButton.state);
 		Scene.Tap(pause.musicButton);
@@ -217,10 +198,7 @@ public class EconomyTests : World
 	{
 		Boot();
 		var scene = new UiScene();
-		SettingsTab settings = scene.AddTab<SettingsTab>(UI.Id.Settings);
-		Tabs.FillSettings(settings);
-		scene.Start();
-		scene.Show(settings);
+		SettingsTab settings = scene.Open<SettingsTab>(UI.Id.Settings, Tabs.FillSettings);
 		var accepted = new List<string>();
 		PromoCodes.onCodeAccepted += accepted.Add;
 
@@ -290,7 +268,7 @@ public class EconomyTests : World
 	{
 		Boot();
 		var scene = new UiScene();
-		MysteryBoxReward box = Scene.Add<MysteryBoxReward>(scene.root);
+		MysteryBoxReward box = scene.mysteryBox;
 		box.showTime = 0f;
 		scene.Start();
 		Config.mysteryBox.prizeList = new List<ConfigData_MysteryBox_Prize>

@@ -123,8 +123,9 @@ public static class Scene
 }
 
 /// <summary>
-/// The UI scene: a UI with its camera, background, hint bar, popup and home screen (home tab, and
-/// a nav bar of Missions, Mates, Me and Pitstop). Tests add the screens they need, then Start.
+/// The UI scene: a UI with its camera, background, hint bar, popup, mystery box panel, notification
+/// banners and home screen (home tab, and a nav bar of Missions, Mates, Me and Pitstop). Tests add
+/// the screens they need, then Start.
 /// </summary>
 public class UiScene
 {
@@ -135,6 +136,8 @@ public class UiScene
 	public readonly Popup popup;
 	public readonly HintBar hintBar;
 	public readonly NavButton[] homeNav;
+	public readonly MysteryBoxReward mysteryBox;
+	public readonly Notification notification;
 
 	public UiScene()
 	{
@@ -144,6 +147,8 @@ public class UiScene
 		ui.background = Scene.Add<SpriteMeshAtlasExt>(root, "Background");
 		hintBar = Scene.Add<HintBar>(root);
 		popup = Scene.Add<Popup>(root);
+		mysteryBox = Scene.Add<MysteryBoxReward>(root);
+		notification = Scene.Add<Notification>(root);
 		foreach (Button b in new[] { popup.okButton, popup.backButton, popup.googlePlayLeaderboardsButton, popup.googlePlayAchievementsButton })
 		{
 			b.layer = InputLayer.Popup;
@@ -190,6 +195,21 @@ public class UiScene
 	{
 		UIScreen screen = AddScreen<UIScreen>(new[] { id }, typeof(T));
 		return screen.GetComponentsInChildren<T>(true)[0];
+	}
+
+	/// <summary>
+	/// The one-tab screen added, filled in, the scene started and the tab shown.
+	/// </summary>
+	public T Open<T>(UI.Id id, Action<T> fill = null) where T : UITab
+	{
+		T tab = AddTab<T>(id);
+		if (fill != null)
+		{
+			fill(tab);
+		}
+		Start();
+		Show(tab);
+		return tab;
 	}
 
 	/// <summary>
@@ -278,6 +298,15 @@ public static class Tabs
 	{
 		AddScroller(boosts);
 		boosts.itemToClone.buyButton.transform.localPosition = new Vector3(400f, 0f, 0f);
+	}
+
+	public static void FillStats(StatsTab stats)
+	{
+		stats.rhs = new SpriteMeshGlyphExt[8];
+		for (int i = 0; i < 8; ++i)
+		{
+			stats.rhs[i] = Scene.Add<SpriteMeshGlyphExt>(stats.gameObject);
+		}
 	}
 
 	/// <summary>

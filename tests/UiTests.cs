@@ -105,10 +105,10 @@ public class UiTests : World
 	[Fact]
 	public void NotificationsSlideInHoldAndOutOneAtATimeInOrder()
 	{
-		GameObject root = Scene.Root("Notifications");
-		root.AddComponent<Camera>();
-		var notification = Scene.Add<Notification>(root);
-		root.SetActive(true);
+		Boot();
+		var scene = new UiScene();
+		Notification notification = scene.notification;
+		scene.Start();
 		var shown = new List<NotificationType>();
 		var shownAtX = new List<float>();
 		Notification.onNotification += type => { shown.Add(type); shownAtX.Add(notification.root.localPosition.x); };
