@@ -30,10 +30,19 @@ public static class IAPHelper
 		});
 	}
 
+	/// <summary>
+	/// Only the first answer of the store counts.
+	/// </summary>
 	public static void RestoreAndShowPopup(Action<bool, IAP.TransactionList> onRestored, Action onCancelled = null)
 	{
+		bool answered = false;
 		bool started = ShopIAP.instance.system.Restore((success, s, transactions) =>
 		{
+			if (answered)
+			{
+				return;
+			}
+			answered = true;
 			onRestored(success, transactions);
 			ShowPopup(success ? "restore_succeeded" : "restore_failed");
 		});

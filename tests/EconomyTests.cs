@@ -60,7 +60,7 @@ public class EconomyTests : World
 		var scene = new UiScene();
 		GarageTab garage = scene.Open<GarageTab>(UI.Id.Garage, Tabs.FillGarage);
 		Transform chassis = PlayerCar.instance.carGfx.chassis;
-		Button roadster = ListButton(garage.scrollingCarButtonsRoot, "Roadster");
+		Button roadster = Tabs.ListButton(garage.scrollingCarButtonsRoot, "Roadster");
 
 		Scene.Tap(roadster);
 		Assert.Equal("Roadster", PlayerCar.instance.carGfx.carMesh.name);
@@ -79,7 +79,7 @@ public class EconomyTests : World
 		Scene.Drag(new Vector2(320f, 500f), new Vector2(320f, 210f), 5);
 		Assert.Equal("Van", PlayerCar.instance.carGfx.carMesh.name);
 		Scene.StepUntil(() => garage.scrollingCamera.transform.localPosition.y == 768f);
-		Scene.Tap(ListButton(garage.scrollingCarButtonsRoot, "Hatchback"));
+		Scene.Tap(Tabs.ListButton(garage.scrollingCarButtonsRoot, "Hatchback"));
 		Scene.Tap(garage.mainButton);
 		Assert.Equal((int)PlayerCarId.Hatchback, PersistentData.garage.selectedCar);
 		Assert.Equal(8000, Currency.instance.nuts);
@@ -89,18 +89,13 @@ public class EconomyTests : World
 		Assert.Equal(0f, garage.scrollingDriverButtonsRoot.localPosition.x);
 		Assert.Equal(-500f, garage.scrollingCarButtonsRoot.localPosition.x);
 		Assert.Equal(5 * 256f, garage.GetComponentsInChildren<CameraScroller>(true)[0].max);
-		Scene.Tap(ListButton(garage.scrollingDriverButtonsRoot, "Racer"));
+		Scene.Tap(Tabs.ListButton(garage.scrollingDriverButtonsRoot, "Racer"));
 		Assert.Equal("Racer", PlayerCar.instance.carGfx.driverMesh.name);
 
-		Button gold = ListButton(garage.scrollingDriverButtonsRoot, "Gold");
+		Button gold = Tabs.ListButton(garage.scrollingDriverButtonsRoot, "Gold");
 		Assert.Equal(-2000f, gold.transform.localPosition.y);
 		Garage.instance.SetDriverOwned(PlayerCarDriverId.Gold);
 		Assert.Equal(new Vector3(0f, 6 * 256f, 0f), gold.transform.localPosition);
-	}
-
-	private static Button ListButton(Transform list, string id)
-	{
-		return Array.Find(list.GetComponentsInChildren<Button>(true), b => b.name == id);
 	}
 
 	[Fact]
@@ -116,12 +111,12 @@ public class EconomyTests : World
 		var prizes = new List<ConfigData_MysteryBox_Prize>();
 		MysteryBoxReward.onGiveReward += prizes.Add;
 
-		Buy(boosts, "IndestructableCar");
+		Tabs.Buy(boosts, "IndestructableCar");
 		Assert.Equal(1, BoostsManager.instance.GetCount(BoostType.IndestructableCar));
 		Assert.Equal(4500, Currency.instance.nuts);
 		Assert.Equal(new[] { BoostType.IndestructableCar }, bought);
 
-		BoostsTabItem megaNut = Buy(boosts, "MegaNut");
+		BoostsTabItem megaNut = Tabs.Buy(boosts, "MegaNut");
 		Assert.Equal(1, PowerupManager.instance.GetLevel(PowerupType.MegaNut));
 		Scene.Tap(megaNut.buyButton);
 		Assert.Equal(2, PowerupManager.instance.GetLevel(PowerupType.MegaNut));
@@ -129,24 +124,12 @@ public class EconomyTests : World
 		Assert.Null(PowerupManager.instance.GetNextLevel(PowerupType.MegaNut));
 		Assert.False(megaNut.buyButton.gameObject.activeSelf);
 
-		Buy(boosts, "MysteryBox");
+		Tabs.Buy(boosts, "MysteryBox");
 		Assert.True(box.gameObject.activeSelf);
 		Scene.StepUntil(() => !box.gameObject.activeSelf);
 		Assert.Single(prizes);
 		Assert.Equal(0, BoostsManager.instance.GetCount(BoostType.MysteryBox));
 		Assert.Equal(1500 + (prizes[0].type == MysteryBoxPrizeType.Nuts ? prizes[0].quantity : 0), Currency.instance.nuts);
-	}
-
-	/// <summary>
-	/// Opens the row of the item and presses its buy button.
-	/// </summary>
-	private static BoostsTabItem Buy(BoostsTab boosts, string id)
-	{
-		BoostsTabItem item = Array.Find(boosts.GetComponentsInChildren<BoostsTabItem>(), i => i.shopDataItem.id == id);
-		Scene.Tap(item.button);
-		Scene.StepUntil(() => item.isOpen && !MyInput.instance.inputDisabled);
-		Scene.Tap(item.buyButton);
-		return item;
 	}
 
 	[Fact]

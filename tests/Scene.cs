@@ -124,7 +124,7 @@ public static class Scene
 
 /// <summary>
 /// The UI scene: a UI with its camera, background, hint bar, popup, mystery box panel, notification
-/// banners and home screen (home tab, and a nav bar of Missions, Mates, Me and Pitstop). Tests add
+/// banners, tutorial overlay and home screen (home tab, and a nav bar of Missions, Mates, Me and Pitstop). Tests add
 /// the screens they need, then Start.
 /// </summary>
 public class UiScene
@@ -138,6 +138,10 @@ public class UiScene
 	public readonly NavButton[] homeNav;
 	public readonly MysteryBoxReward mysteryBox;
 	public readonly Notification notification;
+	public HudTab hud;
+	public PauseScreen pauseScreen;
+	public MissionSummaryTab summary;
+	public ScoreTab score;
 
 	public UiScene()
 	{
@@ -149,6 +153,7 @@ public class UiScene
 		popup = Scene.Add<Popup>(root);
 		mysteryBox = Scene.Add<MysteryBoxReward>(root);
 		notification = Scene.Add<Notification>(root);
+		Scene.Add<TutorialUI>(root);
 		foreach (Button b in new[] { popup.okButton, popup.backButton, popup.googlePlayLeaderboardsButton, popup.googlePlayAchievementsButton })
 		{
 			b.layer = InputLayer.Popup;
@@ -240,6 +245,64 @@ public class UiScene
 	}
 
 	/// <summary>
+	/// The screens of a run: HUD, pause, mission summary and score.
+	/// </summary>
+	public void AddRunScreens()
+	{
+		HudScreen hudScreen = AddScreen<HudScreen>(new[] { UI.Id.Hud }, typeof(HudTab));
+		ui.hudScreen = hudScreen;
+		hud = hudScreen.GetComponentsInChildren<HudTab>(true)[0];
+		Tabs.FillHud(hud);
+		pauseScreen = AddScreen<PauseScreen>(new[] { UI.Id.Pause }, typeof(PauseTab));
+		ui.pauseScreen = pauseScreen;
+		pauseScreen.resumeButton.transform.localPosition = new Vector3(0f, -600f, 0f);
+		UIScreen summaryScreen = AddScreen<UIScreen>(new[] { UI.Id.MissionSummary }, typeof(MissionSummaryTab));
+		ui.missionSummaryScreen = summaryScreen;
+		summary = summaryScreen.GetComponentsInChildren<MissionSummaryTab>(true)[0];
+		Tabs.AddMissionBoxes(summary);
+		summary.nextButton.transform.localPosition = new Vector3(0f, -700f, 0f);
+		ScoreScreen scoreScreen = AddScreen<ScoreScreen>(new[] { UI.Id.Score }, typeof(ScoreTab));
+		ui.scoreScreen = scoreScreen;
+		AddNavButtons(scoreScreen, UI.Id.Missions, UI.Id.Garage, UI.Id.Pitstop, UI.Id.Mates);
+		scoreScreen.tapToStartButton.transform.localPosition = new Vector3(0f, 600f, 0f);
+		score = scoreScreen.GetComponentsInChildren<ScoreTab>(true)[0];
+		SocialBrag brag = Scene.Add<SocialBrag>(score.gameObject);
+		brag.facebookButton.transform.localPosition = new Vector3(-300f, -300f, 0f);
+		brag.twitterButton.transform.localPosition = new Vector3(300f, -300f, 0f);
+		Scene.Add<SocialBragReward>(brag.facebookButton.gameObject);
+		Scene.Add<SocialBragReward>(brag.twitterButton.gameObject);
+	}
+
+	/// <summary>
+	/// A tap on the home screen's play area, run until the HUD shows.
+	/// </summary>
+	public void Play()
+	{
+		Scene.Tap(PersistentData.lifetime.completedTutorial ? homeTab.touchBox2 : homeTab.touchBox1);
+		Scene.StepUntil(() => ui.currentScreen == ui.hudScreen);
+	}
+
+	/// <summary>
+	/// A crash, with Save Me declined through a skip box.
+	/// </summary>
+	public void EndRunBySkippingSaveMe()
+	{
+		PlayerCar.instance.Crash();
+		Scene.StepUntil(() => hud.saveMeRoot.activeSelf);
+		Scene.Tap(hud.skipSaveMeTouchBoxesRoot.GetComponentInChildren<TouchBox>());
+	}
+
+	/// <summary>
+	/// From the end of a run: the mission summary, Next, and the score screen.
+	/// </summary>
+	public void ToScoreScreen()
+	{
+		Scene.StepUntil(() => ui.currentScreen == ui.missionSummaryScreen);
+		Scene.Tap(summary.nextButton);
+		Scene.StepUntil(() => ui.currentScreen == ui.scoreScreen);
+	}
+
+	/// <summary>
 	/// Wakes the scene and runs until the home screen is shown.
 	/// </summary>
 	public void Start()
@@ -292,12 +355,93 @@ public static class Tabs
 	}
 
 	/// <summary>
+	/// The garage list button of a car or helmet id.
+	/// </summary>
+	public static Button ListButton(Transform list, string id)
+	{
+		return Array.Find(list.GetComponentsInChildren<Button>(true), b => b.name == id);
+	}
+
+	/// <summary>
+	/// Opens the row of the item and presses its buy button.
+	/// </summary>
+	public static BoostsTabItem Buy(BoostsTab boosts, string id)
+	{
+		BoostsTabItem item = Array.Find(boosts.GetComponentsInChildren<BoostsTabItem>(), i => i.shopDataItem.id == id);
+		Scene.Tap(item.button);
+		Scene.StepUntil(() => item.isOpen && !MyInput.instance.inputDisabled);
+		Scene.Tap(item.buyButton);
+		return item;
+	}
+
+	/// <summary>
+	/// The three sections stacked from the top of the view.
+	/// </summary>
+	public static void FillBank(BankTab bank)
+	{
+		AddScroller(bank);
+		bank.specialRoot.localPosition = new Vector3(0f, 900f, 0f);
+	}
+
+	/// <summary>
+	/// The bank button of a shop item, found through the overlay cloned onto it.
+	/// </summary>
+	public static Button BankButton(BankTab bank, string id)
+	{
+		return Array.Find(bank.GetComponentsInChildren<BankButtonOverlay>(), o => o.shopDataItem.id == id).transform.parent.GetComponent<Button>();
+	}
+
+	/// <summary>
 	/// Rows are clones of the templates; each row's buy button sits right of its row button.
 	/// </summary>
 	public static void FillBoosts(BoostsTab boosts)
 	{
 		AddScroller(boosts);
 		boosts.itemToClone.buyButton.transform.localPosition = new Vector3(400f, 0f, 0f);
+	}
+
+	/// <summary>
+	/// The HUD's panels hold their parts; the message has its drop shadow; the button sets have
+	/// their slide clips.
+	/// </summary>
+	public static void FillHud(HudTab hud)
+	{
+		Scene.Add<SpriteMeshGlyphExt>(hud.message.gameObject, "DropShadow");
+		foreach (Component c in new Component[] { hud.saveMeButton, hud.saveMeCostText, hud.youHaveText, hud.saveMeTimeBar, hud.skipSaveMeTouchBoxesRoot.transform })
+		{
+			c.transform.parent = hud.saveMeRoot.transform;
+		}
+		hud.resumingTimeText.transform.parent = hud.resumingRoot.transform;
+		hud.resumingDropShadowTimeText.transform.parent = hud.resumingRoot.transform;
+		TouchBox skip = Scene.Add<TouchBox>(hud.skipSaveMeTouchBoxesRoot);
+		skip.transform.localPosition = new Vector3(0f, 500f, 0f);
+		skip.size = new Vector2(1000f, 400f);
+		hud.saveMeButton.transform.localPosition = new Vector3(0f, -200f, 0f);
+		hud.pauseButton.transform.localPosition = new Vector3(400f, 900f, 0f);
+		hud.shieldButton.transform.localPosition = new Vector3(-400f, -600f, 0f);
+		hud.multiplierPlus5Button.transform.localPosition = new Vector3(-400f, -400f, 0f);
+		foreach (Animation set in new[] { hud.buttonSet1, hud.buttonSet2 })
+		{
+			foreach (string clip in new[] { "HudButtonSetSlideOn", "HudButtonSetSlideOff" })
+			{
+				set.AddClip(new AnimationClip(), clip);
+			}
+		}
+	}
+
+	/// <summary>
+	/// A mission box group of three bars below the tab.
+	/// </summary>
+	public static void AddMissionBoxes(UITab tab)
+	{
+		var group = Scene.Add<MissionBoxGroup>(tab.gameObject);
+		for (int i = 0; i < 3; ++i)
+		{
+			var bar = Scene.Add<MissionBar>(group.gameObject);
+			bar.index = i;
+			bar.transform.localPosition = new Vector3(0f, 400f - 250f * i, 0f);
+			bar.skipButton.transform.localPosition = new Vector3(400f, 0f, 0f);
+		}
 	}
 
 	public static void FillStats(StatsTab stats)

@@ -25,11 +25,16 @@ public abstract class World
 	}
 
 	/// <summary>
-	/// The app closed and started again on the same save folder.
+	/// The app closed and started again on the same save folder; the stand-ins start afresh, and
+	/// beforeBoot may set them up.
 	/// </summary>
-	protected static void Restart()
+	protected static void Restart(Action beforeBoot = null)
 	{
 		Reset();
+		if (beforeBoot != null)
+		{
+			beforeBoot();
+		}
 		Boot();
 	}
 
@@ -62,6 +67,40 @@ public abstract class World
 		foreach (KeyValuePair<FieldInfo, object> pair in _pristine)
 		{
 			pair.Key.SetValue(null, pair.Value);
+		}
+	}
+
+	/// <summary>
+	/// Boots and starts a UI scene with the screens of a run.
+	/// </summary>
+	protected static UiScene BootRunScene(bool completedTutorial = true)
+	{
+		Boot();
+		PersistentData.lifetime.completedTutorial = completedTutorial;
+		var scene = new UiScene();
+		scene.AddRunScreens();
+		scene.Start();
+		return scene;
+	}
+
+	/// <summary>
+	/// The store knows every IAP product of the shipped config but the missing ones.
+	/// </summary>
+	protected static void StockStore()
+	{
+		StockStore(new string[0]);
+	}
+
+	protected static void StockStore(params string[] missing)
+	{
+		var root = Helper.ObjectFromXmlText<ConfigData_Root>(File.ReadAllText(Path.Combine(Program.FindDataFolder(), "configA.xml")));
+		root.Init();
+		foreach (ConfigData_Shop_Item item in root.shop.iapItems)
+		{
+			if (Array.IndexOf(missing, item.product) < 0)
+			{
+				AmazonIAP.availableItems.Add(new AmazonItem { sku = item.product, price = "$" + item.iapTier + ".99", title = item.title });
+			}
 		}
 	}
 
