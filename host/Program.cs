@@ -116,10 +116,10 @@ public static class Program
 		root.AddComponent<CBManager>().android_amazon = new CBManager.Config { appId = "app", appSignature = "signature" };
 		root.AddComponent<FAAManager>().android = new FAAManager.Config { key = "key", ads = FAA.Ads.Flurry };
 		root.AddComponent<FBManager>().android = new FBManager.Settings();
-		root.AddComponent<TWManager>().android = new TWManager.Config { disabled = true };
-		root.AddComponent<SocialGamingManager>().android = new SocialGamingManager.Config { disabled = true };
+		root.AddComponent<TWManager>().android = new TWManager.Config { consumerKey = "key", consumerSecret = "secret" };
+		root.AddComponent<SocialGamingManager>().android = new SocialGamingManager.Config();
 		root.AddComponent<FuseboxxSystem>();
-		root.AddComponent<VGLManager>().android = new VGLManager.Config { disabled = true };
+		root.AddComponent<VGLManager>().android = new VGLManager.Config { appId = "app" };
 		root.AddComponent<Ads>();
 		root.AddComponent<Analytics>();
 		root.AddComponent<TextEntry>();

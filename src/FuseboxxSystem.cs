@@ -1,6 +1,9 @@
 using System;
 using UnityEngine;
 
+/// <summary>
+/// Fuseboxx ads: a request answers onRequestAd, a shown ad raises onCloseAd when it closes.
+/// </summary>
 public class FuseboxxSystem : MonoBehaviour
 {
 	private static FuseboxxSystem _instance;
@@ -15,15 +18,33 @@ public class FuseboxxSystem : MonoBehaviour
 	void Awake()
 	{
 		_instance = this;
+		FuseboxxAndroidManager.adRequestFinishedEvent += OnAdRequestFinished;
+		FuseboxxAndroidManager.adClosedEvent += OnAdClosed;
 	}
 
 	public void RequestAd()
 	{
-		throw new NotImplementedException("services");
+		FuseboxxAndroid.requestAd();
 	}
 
 	public void ShowAd()
 	{
-		throw new NotImplementedException("services");
+		FuseboxxAndroid.showAd();
+	}
+
+	private void OnAdRequestFinished(bool success, string s)
+	{
+		if (onRequestAd != null)
+		{
+			onRequestAd(success, s);
+		}
+	}
+
+	private void OnAdClosed()
+	{
+		if (onCloseAd != null)
+		{
+			onCloseAd();
+		}
 	}
 }

@@ -24,13 +24,17 @@ public class SocialGamingManager : MonoBehaviour
 	void Awake()
 	{
 		_instance = this;
-		if (android == null || android.disabled)
+		if (android.disabled)
 		{
 			_system = gameObject.AddComponent<DummySocialGaming>();
 		}
+		else if (AndroidUtils.isAmazonBuild)
+		{
+			_system = gameObject.AddComponent<GameCircleSocialGaming>();
+		}
 		else
 		{
-			throw new NotImplementedException("services");
+			_system = gameObject.AddComponent<GooglePlaySocialGaming>();
 		}
 	}
 }

@@ -37,7 +37,11 @@ public class TWManager : MonoBehaviour
 		}
 		else
 		{
-			throw new NotImplementedException("services");
+#if UNITY_ANDROID
+			_system = gameObject.AddComponent<AndroidTW>();
+#endif
+			consumerKey = config.consumerKey;
+			consumerSecret = config.consumerSecret;
 		}
 		_system.Init(consumerKey, consumerSecret);
 		yield return null;

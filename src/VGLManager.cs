@@ -35,7 +35,10 @@ public class VGLManager : MonoBehaviour
 		}
 		else
 		{
-			throw new NotImplementedException("services");
+#if UNITY_ANDROID
+			_system = gameObject.AddComponent<AndroidVGL>();
+#endif
+			appId = config.appId;
 		}
 		_system.Init(appId);
 		yield return null;

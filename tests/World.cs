@@ -46,6 +46,11 @@ public abstract class World
 		ChartboostAndroid.Reset();
 		FlurryAndroid.Reset();
 		AmazonIAP.Reset();
+		TwitterAndroid.Reset();
+		PlayGameServices.Reset();
+		GameCircle.Reset();
+		FuseboxxAndroid.Reset();
+		VungleAndroid.Reset();
 		if (_pristine == null)
 		{
 			_pristine = new List<KeyValuePair<FieldInfo, object>>();
