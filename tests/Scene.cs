@@ -196,10 +196,15 @@ public class UiScene
 	/// <summary>
 	/// A screen of its own holding the one tab.
 	/// </summary>
-	public T AddTab<T>(UI.Id id) where T : UITab
+	public T AddTab<T>(UI.Id id, Action<T> fill = null) where T : UITab
 	{
 		UIScreen screen = AddScreen<UIScreen>(new[] { id }, typeof(T));
-		return screen.GetComponentsInChildren<T>(true)[0];
+		T tab = screen.GetComponentsInChildren<T>(true)[0];
+		if (fill != null)
+		{
+			fill(tab);
+		}
+		return tab;
 	}
 
 	/// <summary>
@@ -207,11 +212,7 @@ public class UiScene
 	/// </summary>
 	public T Open<T>(UI.Id id, Action<T> fill = null) where T : UITab
 	{
-		T tab = AddTab<T>(id);
-		if (fill != null)
-		{
-			fill(tab);
-		}
+		T tab = AddTab<T>(id, fill);
 		Start();
 		Show(tab);
 		return tab;

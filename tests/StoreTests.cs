@@ -5,11 +5,6 @@ using Xunit;
 
 public class StoreTests : World
 {
-	private static string LastEvent(string name, string parameter)
-	{
-		return FlurryAndroid.events.FindLast(e => e.name == name).parameters[parameter];
-	}
-
 	[Fact]
 	public void BankButtonsWaitForProductsPacksCreditTheirCurrencyAndRemoveAdsLocks()
 	{
@@ -31,12 +26,12 @@ public class StoreTests : World
 		Scene.Tap(nuts);
 		Assert.Equal(1000, Currency.instance.nuts);
 		Assert.Equal(Text.Get("purchase_succeeded"), scene.popup.titleText.text);
-		Assert.Equal("1000", LastEvent("BOUGHT_NUTS", "NewNutsOwned"));
+		Assert.Equal("1000", Event("BOUGHT_NUTS")["NewNutsOwned"]);
 		Scene.Tap(scene.popup.okButton);
 		AmazonIAP.Pay("game.spanners.small");
 		Scene.Tap(Tabs.BankButton(bank, "Spanners1"));
 		Assert.Equal(10, Currency.instance.spanners);
-		Assert.Equal("10", LastEvent("BOUGHT_SPANNERS", "NewSpannersOwned"));
+		Assert.Equal("10", Event("BOUGHT_SPANNERS")["NewSpannersOwned"]);
 		Scene.Tap(scene.popup.okButton);
 
 		Scene.Tap(Tabs.BankButton(bank, "Nuts2"));
@@ -63,10 +58,8 @@ public class StoreTests : World
 		Boot();
 		Currency.instance.nuts = 100;
 		var scene = new UiScene();
-		GarageTab garage = scene.AddTab<GarageTab>(UI.Id.Garage);
-		Tabs.FillGarage(garage);
-		BoostsTab boosts = scene.AddTab<BoostsTab>(UI.Id.Boosts);
-		Tabs.FillBoosts(boosts);
+		GarageTab garage = scene.AddTab<GarageTab>(UI.Id.Garage, Tabs.FillGarage);
+		BoostsTab boosts = scene.AddTab<BoostsTab>(UI.Id.Boosts, Tabs.FillBoosts);
 		scene.Start();
 		scene.Show(garage);
 

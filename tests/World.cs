@@ -76,6 +76,14 @@ public abstract class World
 	}
 
 	/// <summary>
+	/// The parameters of the last analytics event of that name.
+	/// </summary>
+	protected static Dictionary<string, string> Event(string name)
+	{
+		return FlurryAndroid.events.FindLast(e => e.name == name).parameters;
+	}
+
+	/// <summary>
 	/// Boots and starts a UI scene with the screens of a run.
 	/// </summary>
 	protected static UiScene BootRunScene(bool completedTutorial = true)
@@ -110,13 +118,20 @@ public abstract class World
 	}
 
 	/// <summary>
-	/// The boot scene as the start builds it, run until Main reports its start done.
+	/// The boot scene as the start builds it, run until Main reports its start done; editConfig
+	/// may change the shipped config's text first.
 	/// </summary>
-	protected static void Boot()
+	protected static void Boot(Func<string, string> editConfig = null)
 	{
 		bool done = false;
 		Main.onStartDone += () => done = true;
-		Program.BuildBootScene();
+		GameObject root = Program.BuildBootScene();
+		if (editConfig != null)
+		{
+			TextAsset[] texts = root.GetComponent<Data>().dataAsset.android.textAssets;
+			int i = Array.FindIndex(texts, t => t.name == "configA");
+			texts[i] = new TextAsset("configA", editConfig(texts[i].text));
+		}
 		for (int i = 0; i < 600 && !done; ++i)
 		{
 			Engine.Step();
