@@ -19,6 +19,9 @@ public static class Program
 		Engine.Run(seconds);
 		Console.WriteLine(string.Format("Ran {0} frames; loading progress reached {1}; scenes asked for: {2}",
 			Time.frameCount, _loadingProgress, string.Join(", ", Application.loadedLevels)));
+		Console.WriteLine(string.Format("Services started: Chartboost app {0}, Flurry sessions {1}, Facebook {2}, Twitter key {3}, GameCircle {4}, Vungle app {5}, store requests {6}",
+			ChartboostAndroid.appId, FlurryAndroid.sessions.Count, FacebookAndroid.initialised, TwitterAndroid.consumerKey,
+			GameCircle.initialised, VungleAndroid.appId, Prime31.AmazonIAP.itemDataRequests.Count));
 		return 0;
 	}
 

@@ -17,5 +17,6 @@ public class BootTests : World
 		Assert.Single(FlurryAndroid.sessions);
 		Assert.Equal("app", ChartboostAndroid.appId);
 		Assert.True(FacebookAndroid.initialised);
+		Assert.True(GameCircle.initialised);
 	}
 }
