@@ -19,7 +19,7 @@ public class ChunkManager : MyMonoBehaviour
 
 	private Chunk _currentChunk;
 
-	public int lane { get { return Mathf.Clamp(Mathf.RoundToInt(PlayerCar.instance.localPositionX / laneWidth), -1, 1); } }
+	private int lane { get { return Mathf.Clamp(Mathf.RoundToInt(PlayerCar.instance.localPositionX / laneWidth), -1, 1); } }
 
 	public bool isInLeftLane { get { return lane < 0; } }
 	public bool isInCentreLane { get { return lane == 0; } }

@@ -18,7 +18,7 @@ public class DailyChallenge : MonoBehaviour
 
 	public int lastCompletedIndex { get { return PersistentData.dailyChallenge.lastCompletedIndex; } }
 
-	public int dayIndex { get { return PersistentData.dailyChallenge.numCompleted % Config.dailyChallenge.dayList.Count; } }
+	private int dayIndex { get { return PersistentData.dailyChallenge.numCompleted % Config.dailyChallenge.dayList.Count; } }
 
 	private static string today { get { return DateTime.Now.ToString("yyyy-MM-dd"); } }
 

@@ -32,8 +32,6 @@ public class HintBar : MyMonoBehaviour
 
 	public bool isActive { get; private set; }
 
-	public ArrowLocation arrowLocation { get; private set; }
-
 	protected override void Awake()
 	{
 		base.Awake();
@@ -47,7 +45,6 @@ public class HintBar : MyMonoBehaviour
 		isActive = true;
 		_autoHide = autoHide;
 		_shownTime = Time.realtimeSinceStartup;
-		arrowLocation = location;
 		root.SetActive(true);
 		UIHelper.SetText(text, message);
 		arrow.gameObject.SetActive(location != ArrowLocation.None);

@@ -13,8 +13,6 @@ public class MusicController : MonoBehaviour
 
 	private bool _muted;
 
-	public bool isMuted { get { return _muted; } }
-
 	void Awake()
 	{
 		_instance = this;

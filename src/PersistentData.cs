@@ -140,8 +140,6 @@ public class PersistentData : MonoBehaviour
 	public static Settings settings { get { return _instance._data.settings; } }
 	public static PromoCodes promoCodes { get { return _instance._data.promoCodes; } }
 
-	public bool isLoaded { get { return _data != null; } }
-
 	private static string path { get { return Path.Combine(Application.persistentDataPath, FileName); } }
 
 	void Awake()

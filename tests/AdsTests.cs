@@ -47,7 +47,7 @@ public class AdsTests : World
 		GoTo(_scene.home);
 		Assert.Single(ChartboostAndroid.shown);
 		Assert.True(MyInput.instance.inputDisabled);
-		Assert.True(MusicController.instance.isMuted);
+		Assert.True(MusicController.instance.source.mute);
 		ChartboostAndroid.FinishInterstitial("close");
 		Engine.Run(1f);
 		Assert.False(MyInput.instance.inputDisabled);
@@ -88,10 +88,10 @@ public class AdsTests : World
 
 		FuseboxxAndroid.AnswerRequest(true, "ok");
 		Assert.Equal(1, FuseboxxAndroid.shows);
-		Assert.True(MusicController.instance.isMuted);
+		Assert.True(MusicController.instance.source.mute);
 		Assert.True(MyInput.instance.inputDisabled);
 		FuseboxxAndroid.CloseAd();
-		Assert.False(MusicController.instance.isMuted);
+		Assert.False(MusicController.instance.source.mute);
 		Assert.False(MyInput.instance.inputDisabled);
 
 		GoTo(_other);
@@ -101,9 +101,9 @@ public class AdsTests : World
 		GoTo(_other);
 		GoTo(_scene.ui.scoreScreen);
 		Assert.Equal(new[] { false }, VungleAndroid.shown);
-		Assert.True(MusicController.instance.isMuted);
+		Assert.True(MusicController.instance.source.mute);
 		VungleAndroid.EndAd(100);
-		Assert.False(MusicController.instance.isMuted);
+		Assert.False(MusicController.instance.source.mute);
 	}
 
 	[Fact]

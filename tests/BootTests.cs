@@ -13,7 +13,7 @@ public class BootTests : World
 
 		Assert.Equal(0.875f, progress, 3);
 		Assert.Equal(new[] { "Loading", "PlayerMeshPool", "PickupPool", "Cars", "Audio", "Chunks", "Game", "UI", "DevMenu" }, Application.loadedLevels);
-		Assert.True(PersistentData.instance.isLoaded);
+		Assert.Equal((int)PlayerCarId.Hatchback, PersistentData.garage.selectedCar);
 		Assert.Single(FlurryAndroid.sessions);
 		Assert.Equal("app", ChartboostAndroid.appId);
 		Assert.True(FacebookAndroid.initialised);

@@ -94,7 +94,8 @@ public class UiTests : World
 		Engine.Run(1f);
 		Assert.True(scene.hintBar.isActive);
 		Assert.Equal(Text.Get("hintsbar_boostsandpowerups"), scene.hintBar.text.text);
-		Assert.Equal(HintBar.ArrowLocation.Location4of4, scene.hintBar.arrowLocation);
+		// The fourth of four nav buttons: 3.5/4 across a view 2048 tall and 640 by 1136 in shape.
+		Assert.Equal(432.7f, scene.hintBar.arrow.localPosition.x, 1);
 		Assert.Equal(1, PersistentData.misc.nextHomeScreenHint);
 
 		Scene.Tap(scene.hintBar.text);
