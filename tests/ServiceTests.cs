@@ -38,6 +38,9 @@ public class ServiceTests : World
 	public void FacebookLogsInFetchesTheProfilePostsTheBestScoreOnceAllowedAndReadsFriendsScores()
 	{
 		UiScene scene = BootRunScene();
+		// Profile pictures come from this machine, which has none.
+		var pictures = new LocalServer();
+		ProfilePictureCache.instance.urlFormat = pictures.url + "/{0}.png";
 		Facebook.instance.me = new FacebookMeResult { id = "me1", name = "Pat Player" };
 		Facebook.instance.SetGraphResult("app/scores", "{\"data\":[{\"score\":500,\"user\":{\"id\":\"f1\",\"name\":\"Anna Smith\"}},{\"score\":100,\"user\":{\"id\":\"me1\",\"name\":\"Pat Player\"}}]}");
 		bool? loggedIn = null;
@@ -64,6 +67,7 @@ public class ServiceTests : World
 		var posts = Facebook.instance.requests.FindAll(r => r.path == "me/scores");
 		Assert.Single(posts);
 		Assert.Equal("1500", posts[0].parameters["score"]);
+		pictures.Dispose();
 	}
 
 	[Fact]
