@@ -14,18 +14,21 @@ public static class Program
 		float seconds = args.Length > 0 ? float.Parse(args[0], CultureInfo.InvariantCulture) : 10f;
 		Application.persistentDataPath = Setting("GAME_SAVE_PATH", Path.Combine(Path.GetTempPath(), "game-save"));
 		Console.WriteLine("Save folder: " + Application.persistentDataPath);
-		global::Main.onStartDone += () => Console.WriteLine("Start done at frame " + Time.frameCount);
+		float loadingProgress = 0f;
+		global::Main.onStartDone += () =>
+		{
+			loadingProgress = Loading.instance.progress;
+			Console.WriteLine("Start done at frame " + Time.frameCount);
+		};
 		BuildBootScene();
 		Engine.Run(seconds);
 		Console.WriteLine(string.Format("Ran {0} frames; loading progress reached {1}; scenes asked for: {2}",
-			Time.frameCount, _loadingProgress, string.Join(", ", Application.loadedLevels)));
+			Time.frameCount, loadingProgress, string.Join(", ", Application.loadedLevels)));
 		Console.WriteLine(string.Format("Services started: Chartboost app {0}, Flurry sessions {1}, Facebook {2}, Twitter key {3}, GameCircle {4}, Vungle app {5}, store requests {6}",
 			ChartboostAndroid.appId, FlurryAndroid.sessions.Count, FacebookAndroid.initialised, TwitterAndroid.consumerKey,
 			GameCircle.initialised, VungleAndroid.appId, Prime31.AmazonIAP.itemDataRequests.Count));
 		return 0;
 	}
-
-	private static float _loadingProgress;
 
 	public static string Setting(string name, string fallback)
 	{
@@ -153,7 +156,6 @@ public static class Program
 		pool.AddComponent<PlayerMeshPool>();
 
 		root.SetActive(true);
-		global::Main.onStartDone += () => _loadingProgress = Loading.instance.progress;
 		return root;
 	}
 
