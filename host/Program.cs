@@ -1,10 +1,13 @@
 // The start: does the engine's part and no more. It builds the objects the boot scene holds, with
-// their inspector values, then runs frames for the game seconds given (default 10).
+// their inspector values, registers the main scene that Boot loads, then runs frames for the game
+// seconds given (default 10), 60 frames a second.
 // Settings (environment): GAME_SAVE_PATH (save folder), GAME_TEST_BUCKET_URL and
 // GAME_LIVE_BUCKET_URL (data download servers; none by default).
 using System;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Threading;
 using UnityEngine;
 
 public static class Program
@@ -21,7 +24,13 @@ public static class Program
 			Console.WriteLine("Start done at frame " + Time.frameCount);
 		};
 		BuildBootScene();
-		Engine.Run(seconds);
+		// Frames are paced at 60 a second, so that the data download has the real time it has on a phone.
+		var clock = Stopwatch.StartNew();
+		for (int frame = 1; frame <= (int)Math.Ceiling(seconds * 60f); ++frame)
+		{
+			Engine.Step();
+			Thread.Sleep(Math.Max(0, (int)(frame * 1000L / 60 - clock.ElapsedMilliseconds)));
+		}
 		Console.WriteLine(string.Format("Ran {0} frames; loading progress reached {1}; scenes asked for: {2}",
 			Time.frameCount, loadingProgress, string.Join(", ", Application.loadedLevels)));
 		Console.WriteLine(string.Format("Services started: Chartboost app {0}, Flurry sessions {1}, Facebook {2}, Twitter key {3}, GameCircle {4}, Vungle app {5}, store requests {6}",
@@ -67,13 +76,23 @@ public static class Program
 	}
 
 	/// <summary>
-	/// The boot scene: its objects are filled in while inactive and then woken together, as a
-	/// scene load would.
+	/// The boot scene: the splash, the data download and the loading screen. Its objects are filled
+	/// in while inactive and then woken together, as a scene load would; the main scene is built when
+	/// Boot loads it.
 	/// </summary>
-	public static GameObject BuildBootScene()
+	public static DataDownload BuildBootScene()
 	{
 		var splash = new GameObject("Boot");
 		splash.AddComponent<Boot>();
+
+		DataAsset dataAsset = LoadDataAsset();
+		var downloadObject = new GameObject("DataDownload");
+		downloadObject.SetActive(false);
+		DataDownload download = downloadObject.AddComponent<DataDownload>();
+		download.dataAsset = dataAsset;
+		download.testBucketUrl = Setting("GAME_TEST_BUCKET_URL", string.Empty);
+		download.liveBucketUrl = Setting("GAME_LIVE_BUCKET_URL", string.Empty);
+		downloadObject.SetActive(true);
 
 		var loading = new GameObject("Loading");
 		loading.SetActive(false);
@@ -83,14 +102,18 @@ public static class Program
 		l.bar = Child(l.root, "Bar").transform;
 		loading.SetActive(true);
 
+		Application.levelBuilders["Main"] = () => BuildMainScene(dataAsset);
+		return download;
+	}
+
+	/// <summary>
+	/// The main scene: Data, Config, the managers, Main, the cars, the mesh pool and the services.
+	/// </summary>
+	private static GameObject BuildMainScene(DataAsset dataAsset)
+	{
 		var root = new GameObject("Main");
 		root.SetActive(false);
-		DataAsset dataAsset = LoadDataAsset();
 		root.AddComponent<Data>().dataAsset = dataAsset;
-		DataDownload download = root.AddComponent<DataDownload>();
-		download.dataAsset = dataAsset;
-		download.testBucketUrl = Setting("GAME_TEST_BUCKET_URL", string.Empty);
-		download.liveBucketUrl = Setting("GAME_LIVE_BUCKET_URL", string.Empty);
 		root.AddComponent<Config>();
 		root.AddComponent<PersistentData>();
 		root.AddComponent<MyInput>();

@@ -1,7 +1,9 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// The boot scene's splash: starts the data download and goes once the loading screen shows.
+/// The boot scene's splash: waits for the data download, loads the main scene and goes once the
+/// loading screen shows.
 /// </summary>
 public class Boot : MonoBehaviour
 {
@@ -10,14 +12,14 @@ public class Boot : MonoBehaviour
 	void Awake()
 	{
 		_instance = this;
+		DontDestroyOnLoad(gameObject);
 	}
 
-	void Start()
+	IEnumerator Start()
 	{
-		if (DataDownload.instance != null)
-		{
-			DataDownload.instance.BeginDownload(LiveOrTest.isLive);
-		}
+		DataDownload.instance.BeginDownload(LiveOrTest.isLive);
+		yield return StartCoroutine(DataDownload.instance.WaitUntilCompleted());
+		Application.LoadLevel("Main");
 	}
 
 	public static void Finished()

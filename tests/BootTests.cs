@@ -4,7 +4,7 @@ using Xunit;
 public class BootTests : World
 {
 	[Fact]
-	public void BootLoadsTheScenesWithTheBarAtSevenEighthsThenStartsTheServices()
+	public void BootLoadsTheMainSceneAfterTheDownloadThenTheScenesWithTheBarAtSevenEighths()
 	{
 		float progress = -1f;
 		Main.onStartDone += () => progress = Loading.instance.progress;
@@ -12,7 +12,7 @@ public class BootTests : World
 		Boot();
 
 		Assert.Equal(0.875f, progress, 3);
-		Assert.Equal(new[] { "Loading", "PlayerMeshPool", "PickupPool", "Cars", "Audio", "Chunks", "Game", "UI", "DevMenu" }, Application.loadedLevels);
+		Assert.Equal(new[] { "Main", "Loading", "PlayerMeshPool", "PickupPool", "Cars", "Audio", "Chunks", "Game", "UI", "DevMenu" }, Application.loadedLevels);
 		Assert.Equal((int)PlayerCarId.Hatchback, PersistentData.garage.selectedCar);
 		Assert.Single(FlurryAndroid.sessions);
 		Assert.Equal("app", ChartboostAndroid.appId);

@@ -123,37 +123,37 @@ public class ServiceTests : World
 	}
 
 	[Fact]
-	public void DataDownloadUsesANewerVersionAndFallsBackToTheCacheOrTheShippedData()
+	public void DataDownloadFeedsTheConfigAndTextsFromANewerVersionOrTheCacheOrTheShippedData()
 	{
 		using (var server = new LocalServer())
 		{
 			Environment.SetEnvironmentVariable("GAME_TEST_BUCKET_URL", server.url);
 			try
 			{
+				string config = File.ReadAllText(Path.Combine(Program.FindDataFolder(), "configA.xml")).Replace("<int>1</int>", "<int>3</int>");
 				server.Answer("/data/android/android/test/dv.txt", "5");
-				server.Answer("/data/android/android/test/android.txt", "[version]\n5\n[text]\nme=Moi");
+				server.Answer("/data/android/android/test/android.txt", "[version]\n5\n[text]\nme=Moi\n[configA]\n" + config);
 				Boot();
-				LocalServer.StepUntil(() => Data.instance.GetVersion() != null);
 				Assert.Equal("Moi", Text.Get("me"));
 				Assert.Equal("5", Data.instance.GetVersion());
+				Assert.Equal(3, SaveMe.instance.cost);
 				Assert.Contains("me=Moi", File.ReadAllText(Path.Combine(Application.persistentDataPath, "android")));
 
 				server.Answer("/data/android/android/test/dv.txt", "3");
 				server.Answer("/data/android/android/test/android.txt", "[version]\n3\n[text]\nme=Old");
 				Restart();
-				LocalServer.StepUntil(() => Data.instance.GetVersion() != null);
 				Assert.Equal("Moi", Text.Get("me"));
 
 				server.Dispose();
 				Restart();
-				LocalServer.StepUntil(() => Data.instance.GetVersion() != null);
 				Assert.Equal("Moi", Text.Get("me"));
+				Assert.Equal(3, SaveMe.instance.cost);
 
 				File.Delete(Path.Combine(Application.persistentDataPath, "android"));
 				Restart();
-				Engine.Run(1f);
 				Assert.False(DataDownload.instance.isValid);
 				Assert.Equal("Me", Text.Get("me"));
+				Assert.Equal(1, SaveMe.instance.cost);
 			}
 			finally
 			{

@@ -125,17 +125,13 @@ public abstract class World
 	{
 		bool done = false;
 		Main.onStartDone += () => done = true;
-		GameObject root = Program.BuildBootScene();
+		DataDownload download = Program.BuildBootScene();
 		if (editConfig != null)
 		{
-			TextAsset[] texts = root.GetComponent<Data>().dataAsset.android.textAssets;
+			TextAsset[] texts = download.dataAsset.android.textAssets;
 			int i = Array.FindIndex(texts, t => t.name == "configA");
 			texts[i] = new TextAsset("configA", editConfig(texts[i].text));
 		}
-		for (int i = 0; i < 600 && !done; ++i)
-		{
-			Engine.Step();
-		}
-		Assert.True(done);
+		LocalServer.StepUntil(() => done);
 	}
 }

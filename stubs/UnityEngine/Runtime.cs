@@ -62,11 +62,14 @@ namespace UnityEngine
         public static int targetFrameRate { get; set; } = -1;
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
 
-        /// <summary>Stand-in: the level names asked to load (nothing is loaded).</summary>
+        /// <summary>Stand-in: the level names asked to load (only LoadLevel builds one, from levelBuilders).</summary>
         public static readonly List<string> loadedLevels = new List<string>();
+        /// <summary>Stand-in: the scenes that LoadLevel builds, by name, as the start registers them.</summary>
+        public static readonly Dictionary<string, Action> levelBuilders = new Dictionary<string, Action>();
         /// <summary>Stand-in: the URLs given to OpenURL.</summary>
         public static readonly List<string> openedURLs = new List<string>();
 
+        public static void LoadLevel(string name) { loadedLevels.Add(name); Action build; if (levelBuilders.TryGetValue(name, out build)) build(); }
         public static void LoadLevelAdditive(string name) { loadedLevels.Add(name); }
         public static AsyncOperation LoadLevelAdditiveAsync(string levelName) { loadedLevels.Add(levelName); return new AsyncOperation(2); }
         public static void OpenURL(string url) { openedURLs.Add(url); }
@@ -74,7 +77,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            logCallback = null; loadedLevels.Clear(); openedURLs.Clear();
+            logCallback = null; loadedLevels.Clear(); levelBuilders.Clear(); openedURLs.Clear();
             targetFrameRate = -1; backgroundLoadingPriority = ThreadPriority.BelowNormal;
         }
     }
