@@ -2,7 +2,8 @@
 // their inspector values, registers the main scene that Boot loads, then runs frames for the game
 // seconds given (default 10), 60 frames a second.
 // Settings (environment): GAME_SAVE_PATH (save folder), GAME_TEST_BUCKET_URL and
-// GAME_LIVE_BUCKET_URL (data download servers; none by default).
+// GAME_LIVE_BUCKET_URL (data download servers), GAME_FAA_RETRIEVE_URL and GAME_FAA_AWARD_URL (the
+// reward ads' rewards server); none by default.
 using System;
 using System.Diagnostics;
 using System.Globalization;
@@ -144,6 +145,10 @@ public static class Program
 		root.AddComponent<FacebookScoreRetriever>();
 		root.AddComponent<CBManager>().android_amazon = new CBManager.Config { appId = "app", appSignature = "signature" };
 		root.AddComponent<FAAManager>().android = new FAAManager.Config { key = "key", ads = FAA.Ads.Flurry };
+		// A reward ad's rewards: AndroidFAA broadcasts to the object that FAAManager puts it on.
+		FAARewards rewards = root.AddComponent<FAARewards>();
+		rewards.retrieveURL = Setting("GAME_FAA_RETRIEVE_URL", string.Empty);
+		rewards.awardURL = Setting("GAME_FAA_AWARD_URL", string.Empty);
 		root.AddComponent<FBManager>().android = new FBManager.Settings();
 		root.AddComponent<TWManager>().android = new TWManager.Config { consumerKey = "key", consumerSecret = "secret" };
 		root.AddComponent<SocialGamingManager>().android = new SocialGamingManager.Config();
@@ -168,13 +173,15 @@ public static class Program
 
 		// The meshes are art: each is an empty placeholder named after its id.
 		GameObject pool = Child(root, "PlayerMeshPool");
+		GameObject cars = Child(pool, "Cars");
 		foreach (string id in Enum.GetNames(typeof(PlayerCarId)))
 		{
-			Child(pool, id);
+			Child(cars, id);
 		}
+		GameObject drivers = Child(pool, "Drivers");
 		foreach (string id in Enum.GetNames(typeof(PlayerCarDriverId)))
 		{
-			Child(pool, id);
+			Child(drivers, id);
 		}
 		pool.AddComponent<PlayerMeshPool>();
 

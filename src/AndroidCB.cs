@@ -27,12 +27,12 @@ public class AndroidCB : CommonCB
 				else if (s == "close")
 				{
 					done ();
-					SHOW_INTERSTITIAL_END (CB.FinishType.Close, s);
+					SHOW_INTERSTITIAL_END (CB.FinishType.Close, id);
 				}
 				else if (s == "click")
 				{
 					done ();
-					SHOW_INTERSTITIAL_END (CB.FinishType.Click, s);
+					SHOW_INTERSTITIAL_END (CB.FinishType.Click, id);
 				}
 			};
 			done = () =>

@@ -251,6 +251,7 @@ public class BoostsTab : UITab
 				if (boostType == BoostType.MysteryBox)
 				{
 					MysteryBoxReward.instance.Show();
+					Refresh();
 				}
 			};
 

@@ -8,21 +8,20 @@ public static class PlayerCarHelper
 	public static void SwapCar(PlayerCarId id)
 	{
 		CarGfx gfx = PlayerCar.instance.carGfx;
-		gfx.carMesh = Swap(gfx, gfx.carMesh, id.ToString());
+		gfx.carMesh = Swap(gfx, gfx.carMesh, PlayerMeshPool.instance.GetMesh(id));
 	}
 
 	public static void SwapDriver(PlayerCarDriverId id)
 	{
 		CarGfx gfx = PlayerCar.instance.carGfx;
-		gfx.driverMesh = Swap(gfx, gfx.driverMesh, id.ToString());
+		gfx.driverMesh = Swap(gfx, gfx.driverMesh, PlayerMeshPool.instance.GetMesh(id));
 	}
 
 	/// <summary>
 	/// An id with no mesh keeps the current one.
 	/// </summary>
-	private static GameObject Swap(CarGfx gfx, GameObject current, string id)
+	private static GameObject Swap(CarGfx gfx, GameObject current, GameObject mesh)
 	{
-		GameObject mesh = PlayerMeshPool.instance.GetMesh(id);
 		if (mesh == null || mesh == current)
 		{
 			return current;

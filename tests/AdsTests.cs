@@ -31,7 +31,7 @@ public class AdsTests : World
 	}
 
 	[Fact]
-	public void NoAdBeforeTheEmbargoOrWithAdsRemovedThenTheCachedHomeAdMutesAndBlocksInput()
+	public void NoAdBeforeTheEmbargoOrWithAdsRemovedThenTheCachedHomeAdMutesAndBlocksInputUntilClosed()
 	{
 		Boot();
 		Start();
@@ -49,8 +49,8 @@ public class AdsTests : World
 		Assert.True(MyInput.instance.inputDisabled);
 		Assert.True(MusicController.instance.source.mute);
 		ChartboostAndroid.FinishInterstitial("close");
-		Engine.Run(1f);
 		Assert.False(MyInput.instance.inputDisabled);
+		Assert.False(MusicController.instance.source.mute);
 
 		PersistentData.misc.adsEnabled = false;
 		ChartboostAndroid.CacheSucceeds("Interstitial");

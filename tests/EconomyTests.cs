@@ -96,6 +96,22 @@ public class EconomyTests : World
 		Assert.Equal(-2000f, gold.transform.localPosition.y);
 		Garage.instance.SetDriverOwned(PlayerCarDriverId.Gold);
 		Assert.Equal(new Vector3(0f, 6 * 256f, 0f), gold.transform.localPosition);
+
+		// The coming-soon helmet and car are two meshes: a helmet swap leaves the coming-soon car.
+		Scene.Tap(Array.Find(garage.scrollingDriverButtonsRoot.GetComponentsInChildren<Button>(), b => b.name.EndsWith("(Clone)")));
+		Assert.Equal("ComingSoon", PlayerCar.instance.carGfx.driverMesh.name);
+		Scene.Tap(garage.carModeButton);
+		Scene.StepUntil(() => garage.driverModeButton.gameObject.activeSelf);
+		Scene.Tap(Array.Find(garage.scrollingCarButtonsRoot.GetComponentsInChildren<Button>(), b => b.name.EndsWith("(Clone)")));
+		GameObject comingSoonCar = PlayerCar.instance.carGfx.carMesh;
+		Assert.Equal("ComingSoon", comingSoonCar.name);
+		Scene.Tap(garage.driverModeButton);
+		Scene.StepUntil(() => garage.carModeButton.gameObject.activeSelf);
+		Scene.Tap(Tabs.ListButton(garage.scrollingDriverButtonsRoot, "Racer"));
+		Assert.Equal("Racer", PlayerCar.instance.carGfx.driverMesh.name);
+		Assert.Same(comingSoonCar, PlayerCar.instance.carGfx.carMesh);
+		Assert.True(comingSoonCar.activeSelf);
+		Assert.Same(chassis, comingSoonCar.transform.parent);
 	}
 
 	[Fact]
@@ -124,8 +140,9 @@ public class EconomyTests : World
 		Assert.Null(PowerupManager.instance.GetNextLevel(PowerupType.MegaNut));
 		Assert.False(megaNut.buyButton.gameObject.activeSelf);
 
-		Tabs.Buy(boosts, "MysteryBox");
+		BoostsTabItem mysteryBox = Tabs.Buy(boosts, "MysteryBox");
 		Assert.True(box.gameObject.activeSelf);
+		Assert.Equal("0", mysteryBox.countText.text);
 		Scene.StepUntil(() => !box.gameObject.activeSelf);
 		Assert.Single(prizes);
 		Assert.Equal(0, BoostsManager.instance.GetCount(BoostType.MysteryBox));

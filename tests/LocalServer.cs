@@ -14,7 +14,7 @@ using UnityEngine;
 public sealed class LocalServer : IDisposable
 {
 	private readonly HttpListener _listener = new HttpListener();
-	public readonly Dictionary<string, string> bodies = new Dictionary<string, string>();
+	public readonly Dictionary<string, byte[]> bodies = new Dictionary<string, byte[]>();
 	public readonly List<string> requests = new List<string>();
 	public readonly string url;
 
@@ -43,20 +43,25 @@ public sealed class LocalServer : IDisposable
 			{
 				return;
 			}
-			string body;
+			byte[] body;
 			lock (requests)
 			{
 				requests.Add(context.Request.Url.PathAndQuery);
 				bodies.TryGetValue(context.Request.Url.AbsolutePath, out body);
 			}
 			context.Response.StatusCode = body == null ? 404 : 200;
-			byte[] bytes = Encoding.UTF8.GetBytes(body ?? "not found");
+			byte[] bytes = body ?? Encoding.UTF8.GetBytes("not found");
 			context.Response.OutputStream.Write(bytes, 0, bytes.Length);
 			context.Response.Close();
 		}
 	}
 
 	public void Answer(string path, string body)
+	{
+		Answer(path, Encoding.UTF8.GetBytes(body));
+	}
+
+	public void Answer(string path, byte[] body)
 	{
 		lock (requests)
 		{

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Prime31;
 using UnityEngine;
 using Xunit;
@@ -38,8 +39,12 @@ public class ServiceTests : World
 	public void FacebookLogsInFetchesTheProfilePostsTheBestScoreOnceAllowedAndReadsFriendsScores()
 	{
 		UiScene scene = BootRunScene();
-		// Profile pictures come from this machine, which has none.
+		// Profile pictures come from this machine: the player's is a 3x2 PNG, the friend's a web page.
 		var pictures = new LocalServer();
+		pictures.Answer("/me1.png", Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAMAAAACCAIAAAASFvFNAAAAEElEQVR4nGP4z8AAQQxwFgBB0gX7h/C5SAAAAABJRU5ErkJggg=="));
+		pictures.Answer("/f1.png", "<html><body>Sorry, this page isn't available</body></html>");
+		var cached = new List<string>();
+		ProfilePictureCache.onCached += (success, picture) => cached.Add(picture.playerId + " " + success);
 		ProfilePictureCache.instance.urlFormat = pictures.url + "/{0}.png";
 		Facebook.instance.me = new FacebookMeResult { id = "me1", name = "Pat Player" };
 		Facebook.instance.SetGraphResult("app/scores", "{\"data\":[{\"score\":500,\"user\":{\"id\":\"f1\",\"name\":\"Anna Smith\"}},{\"score\":100,\"user\":{\"id\":\"me1\",\"name\":\"Pat Player\"}}]}");
@@ -54,6 +59,10 @@ public class ServiceTests : World
 		Scene.StepUntil(() => ScoreTable.instance.tableEntryList.Count == 1);
 		Assert.Equal("f1", ScoreTable.instance.tableEntryList[0].socialId);
 		Assert.Equal("Anna", FacebookScoreRetriever.instance.scoreList[0].playerName);
+		LocalServer.StepUntil(() => cached.Count == 2);
+		Assert.Equal(new[] { "f1 False", "me1 True" }, cached.ToArray().OrderBy(c => c));
+		Assert.Equal(new[] { 3, 2 }, new[] { ProfilePictureCache.instance.FindCachedPicture("me1").texture.width, ProfilePictureCache.instance.FindCachedPicture("me1").texture.height });
+		Assert.Null(ProfilePictureCache.instance.FindCachedPicture("f1"));
 
 		scene.Play();
 		CurrentGame.instance.ChangeMetric(CurrentGameMetric.Points, 1500);
@@ -169,17 +178,17 @@ public class ServiceTests : World
 		{
 			server.Answer("/retrieve", "{\"Rewards\":[{\"fguid\":\"a\",\"rewardquantity\":5},{\"fguid\":\"b\",\"rewardquantity\":\"7\"}]}");
 			server.Answer("/award", "ok");
+			Environment.SetEnvironmentVariable("GAME_FAA_RETRIEVE_URL", server.url + "/retrieve");
+			Environment.SetEnvironmentVariable("GAME_FAA_AWARD_URL", server.url + "/award");
 			Boot();
-			var rewards = FAAManager.instance.gameObject.AddComponent<FAARewards>();
-			rewards.retrieveURL = server.url + "/retrieve";
-			rewards.awardURL = server.url + "/award";
+			Environment.SetEnvironmentVariable("GAME_FAA_RETRIEVE_URL", null);
+			Environment.SetEnvironmentVariable("GAME_FAA_AWARD_URL", null);
 			var given = new List<int>();
 			FAARewards.onRewardGiven += () => given.Add(FAARewards.numRewards);
-			Engine.Step();
 
 			Assert.True(FAAManager.system.ShowFullscreenAd("rewards", null, true));
 			FlurryAndroid.CloseAd("rewards");
-			LocalServer.StepUntil(() => given.Count == 2);
+			LocalServer.StepUntil(() => given.Count == 2 && server.Requests().Length == 3);
 			Assert.Equal(new[] { 5, 7 }, given);
 			string id = SystemInfo.deviceUniqueIdentifier;
 			Assert.Equal(new[] { "/retrieve?udid=" + id, "/award?udid=" + id + "&fguid=a&rewardquantity=5", "/award?udid=" + id + "&fguid=b&rewardquantity=7" }, server.Requests());

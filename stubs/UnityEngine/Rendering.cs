@@ -20,23 +20,38 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        internal byte[] data;
-
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
 
         public int width { get; private set; }
         public int height { get; private set; }
 
-        /// <summary>True when data is non-empty; keeps the bytes and reads a PNG's size.</summary>
+        /// <summary>Loads PNG or JPEG data, with the size read from the data; false for anything else.</summary>
         public bool LoadImage(byte[] data)
         {
-            if (data == null || data.Length == 0) return false;
-            this.data = data;
-            if (data.Length >= 24 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
+            if (data == null || data.Length < 24) return false;
+            int w = 0, h = 0;
+            if (data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G' && data[12] == 'I' && data[13] == 'H' && data[14] == 'D' && data[15] == 'R')
             {
-                width = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];
-                height = data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23];
+                w = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];
+                h = data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23];
             }
+            else if (data[0] == 0xFF && data[1] == 0xD8)
+            {
+                // JPEG: the segments up to the frame header (SOFn), which holds the height and width.
+                for (int i = 2; i + 8 < data.Length && data[i] == 0xFF; i += 2 + (data[i + 2] << 8 | data[i + 3]))
+                {
+                    int marker = data[i + 1];
+                    if (marker >= 0xC0 && marker <= 0xCF && marker != 0xC4 && marker != 0xC8 && marker != 0xCC)
+                    {
+                        h = data[i + 5] << 8 | data[i + 6];
+                        w = data[i + 7] << 8 | data[i + 8];
+                        break;
+                    }
+                }
+            }
+            if (w <= 0 || h <= 0) return false;
+            width = w;
+            height = h;
             return true;
         }
     }
