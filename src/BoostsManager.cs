@@ -20,7 +20,7 @@ public class BoostsManager : MonoBehaviour
 
 	public void IncreaseCount(BoostType type, int n)
 	{
-		Count(type) += n;
+		SetCount(type, Count(type) + n);
 	}
 
 	/// <summary>
@@ -28,22 +28,42 @@ public class BoostsManager : MonoBehaviour
 	/// </summary>
 	public void DecreaseCount(BoostType type, int n)
 	{
-		Count(type) = Mathf.Max(Count(type) - n, 0);
+		SetCount(type, Mathf.Max(Count(type) - n, 0));
 	}
 
-	private static ref int Count(BoostType type)
+	private static int Count(BoostType type)
 	{
 		PersistentData.Boosts boosts = PersistentData.boosts;
 		switch (type)
 		{
 			case BoostType.IndestructableCar:
-				return ref boosts.indestructibleCar;
+				return boosts.indestructibleCar;
 			case BoostType.MultiplierPlus5:
-				return ref boosts.multiplierPlus5;
+				return boosts.multiplierPlus5;
 			case BoostType.MysteryBox:
-				return ref boosts.mysteryBox;
+				return boosts.mysteryBox;
 			default:
-				return ref boosts.nutDoubler;
+				return boosts.nutDoubler;
+		}
+	}
+
+	private static void SetCount(BoostType type, int count)
+	{
+		PersistentData.Boosts boosts = PersistentData.boosts;
+		switch (type)
+		{
+			case BoostType.IndestructableCar:
+				boosts.indestructibleCar = count;
+				break;
+			case BoostType.MultiplierPlus5:
+				boosts.multiplierPlus5 = count;
+				break;
+			case BoostType.MysteryBox:
+				boosts.mysteryBox = count;
+				break;
+			default:
+				boosts.nutDoubler = count;
+				break;
 		}
 	}
 }

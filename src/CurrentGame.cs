@@ -59,12 +59,35 @@ public class CurrentGame : MonoBehaviour
 		{
 			delta *= 2;
 		}
-		ref int value = ref Value(metric);
-		int from = value;
-		value += delta;
+		int from = Value(metric);
+		int to = from + delta;
+		switch (metric)
+		{
+			case CurrentGameMetric.Points:
+				points = to;
+				break;
+			case CurrentGameMetric.Seconds:
+				seconds = to;
+				break;
+			case CurrentGameMetric.Nuts:
+				nuts = to;
+				break;
+			case CurrentGameMetric.Spanners:
+				spannerCount = to;
+				break;
+			case CurrentGameMetric.MysteryBoxes:
+				mysteryBoxCount = to;
+				break;
+			case CurrentGameMetric.Cogs:
+				cogs = to;
+				break;
+			default:
+				helmets = to;
+				break;
+		}
 		if (onMetricChanged != null)
 		{
-			onMetricChanged(metric, from, value, context);
+			onMetricChanged(metric, from, to, context);
 		}
 	}
 
@@ -73,24 +96,24 @@ public class CurrentGame : MonoBehaviour
 		return Value(metric);
 	}
 
-	private ref int Value(CurrentGameMetric metric)
+	private int Value(CurrentGameMetric metric)
 	{
 		switch (metric)
 		{
 			case CurrentGameMetric.Points:
-				return ref points;
+				return points;
 			case CurrentGameMetric.Seconds:
-				return ref seconds;
+				return seconds;
 			case CurrentGameMetric.Nuts:
-				return ref nuts;
+				return nuts;
 			case CurrentGameMetric.Spanners:
-				return ref spannerCount;
+				return spannerCount;
 			case CurrentGameMetric.MysteryBoxes:
-				return ref mysteryBoxCount;
+				return mysteryBoxCount;
 			case CurrentGameMetric.Cogs:
-				return ref cogs;
+				return cogs;
 			default:
-				return ref helmets;
+				return helmets;
 		}
 	}
 

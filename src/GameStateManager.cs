@@ -23,11 +23,12 @@ public class GameStateManager : MonoBehaviour
 
 	public void ChangeState(GameState to)
 	{
-		GameStateTransition transition;
-		if (!Enum.TryParse(_state + "_To_" + to, out transition))
+		string name = _state + "_To_" + to;
+		if (!Enum.IsDefined(typeof(GameStateTransition), name))
 		{
 			return;
 		}
+		GameStateTransition transition = name.ParseEnum<GameStateTransition>(false);
 		_state = to;
 		if (onGameStateTransition != null)
 		{

@@ -15,10 +15,6 @@ public abstract class IAPSystem : MonoBehaviour
 	{
 	}
 
-	protected virtual void OnDestroy()
-	{
-	}
-
 	public virtual void Init(string key = null)
 	{
 	}

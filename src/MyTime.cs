@@ -21,7 +21,7 @@ public static class MyTime
 			{
 				float now = Time.realtimeSinceStartup;
 				// Frames in which nobody asked are averaged, so each frame still counts once.
-				_deltaTime = (_frame < 0 || frame < _frame) ? 0f : Mathf.Min((now - _realtime) / (frame - _frame), MaxDeltaTime);
+				_deltaTime = _frame < 0 ? 0f : Mathf.Min((now - _realtime) / (frame - _frame), MaxDeltaTime);
 				_frame = frame;
 				_realtime = now;
 			}

@@ -32,26 +32,41 @@ public class PowerupManager : MonoBehaviour
 
 	public void SetLevel(PowerupType type, int level)
 	{
-		Level(type) = level;
+		PersistentData.Powerups powerups = PersistentData.powerups;
+		switch (type)
+		{
+			case PowerupType.MegaNut:
+				powerups.megaNut = level;
+				break;
+			case PowerupType.RocketRobin:
+				powerups.rocketRobin = level;
+				break;
+			case PowerupType.Hoover:
+				powerups.hoover = level;
+				break;
+			default:
+				powerups.multiplierTimes2 = level;
+				break;
+		}
 		if (onPowerupLevelChanged != null)
 		{
 			onPowerupLevelChanged(type, level);
 		}
 	}
 
-	private static ref int Level(PowerupType type)
+	private static int Level(PowerupType type)
 	{
 		PersistentData.Powerups powerups = PersistentData.powerups;
 		switch (type)
 		{
 			case PowerupType.MegaNut:
-				return ref powerups.megaNut;
+				return powerups.megaNut;
 			case PowerupType.RocketRobin:
-				return ref powerups.rocketRobin;
+				return powerups.rocketRobin;
 			case PowerupType.Hoover:
-				return ref powerups.hoover;
+				return powerups.hoover;
 			default:
-				return ref powerups.multiplierTimes2;
+				return powerups.multiplierTimes2;
 		}
 	}
 }

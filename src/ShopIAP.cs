@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// The store: adds this build's IAP system, asks it for the products of the config's IAP items,
-/// keeps them, and runs one purchase at a time.
+/// keeps them, and runs the purchases.
 /// </summary>
 public class ShopIAP : MonoBehaviour
 {
@@ -17,7 +17,6 @@ public class ShopIAP : MonoBehaviour
 
 	private IAPSystem _system;
 	private IAP.ProductList _products;
-	private bool _purchaseInProgress;
 
 	public IAPSystem system { get { return _system; } }
 
@@ -73,24 +72,16 @@ public class ShopIAP : MonoBehaviour
 	}
 
 	/// <summary>
-	/// onDone runs before onPurchaseProductEnded, so listeners see the reward already applied. A
-	/// purchase asked for while another runs fails at once.
+	/// onDone runs before onPurchaseProductEnded, so listeners see the reward already applied.
 	/// </summary>
 	public void Purchase(IAP.Product product, Action<IAP.PurchaseResult, IAP.Transaction> onDone)
 	{
-		if (_purchaseInProgress)
-		{
-			onDone(IAP.PurchaseResult.Failed, null);
-			return;
-		}
-		_purchaseInProgress = true;
 		if (onPurchaseProductStarted != null)
 		{
 			onPurchaseProductStarted(product);
 		}
 		bool started = _system.Purchase(product, (result, s, transaction) =>
 		{
-			_purchaseInProgress = false;
 			onDone(result, transaction);
 			if (onPurchaseProductEnded != null)
 			{
@@ -99,7 +90,6 @@ public class ShopIAP : MonoBehaviour
 		});
 		if (!started)
 		{
-			_purchaseInProgress = false;
 			onDone(IAP.PurchaseResult.Failed, null);
 		}
 	}

@@ -14,10 +14,6 @@ public abstract class TWSystem : MonoBehaviour
 	{
 	}
 
-	protected virtual void OnDestroy()
-	{
-	}
-
 	public virtual void Init(string consumerKey, string consumerSecret)
 	{
 	}

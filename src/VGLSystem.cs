@@ -15,10 +15,6 @@ public abstract class VGLSystem : MonoBehaviour
 	{
 	}
 
-	protected virtual void OnDestroy()
-	{
-	}
-
 	public virtual void Init(string appId)
 	{
 	}

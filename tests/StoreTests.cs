@@ -162,7 +162,7 @@ public class StoreTests : World
 	}
 
 	[Fact]
-	public void AProductTheStoreLacksIsIgnoredAndAPurchaseDuringAnotherFails()
+	public void AProductTheStoreLacksIsIgnored()
 	{
 		StockStore("game.freestuff");
 		Boot();
@@ -173,13 +173,5 @@ public class StoreTests : World
 		Scene.Tap(Tabs.BankButton(bank, "FreeStuff"));
 		Assert.Empty(AmazonIAP.purchaseRequests);
 		Assert.False(scene.popup.gameObject.activeSelf);
-
-		var nested = new List<IAP.PurchaseResult>();
-		ShopIAP.onPurchaseProductStarted += product => ShopIAP.instance.Purchase(product, (result, transaction) => nested.Add(result));
-		AmazonIAP.PayNextPurchase();
-		Scene.Tap(Tabs.BankButton(bank, "Nuts1"));
-		Assert.Equal(new[] { IAP.PurchaseResult.Failed }, nested);
-		Assert.Single(AmazonIAP.purchaseRequests);
-		Assert.Equal(1000, Currency.instance.nuts);
 	}
 }

@@ -5,6 +5,5 @@ namespace FB
 		Get,
 		Post,
 		Put,
-		Delete,
 	}
 }

@@ -2,8 +2,6 @@ namespace SocialGaming
 {
 	public enum LeaderboardTimeScope
 	{
-		Today,
-		Week,
 		AllTime,
 	}
 }

@@ -9,11 +9,11 @@ namespace Toolbox
 	public static class TextWad
 	{
 		/// <summary>
-		/// keys, when given, limits the entries kept; into, when given, receives them and is returned.
+		/// keys and into are not read; every entry goes into a new dictionary.
 		/// </summary>
 		public static Dictionary<string, string> ParseWad(string text, string[] keys, Dictionary<string, string> into)
 		{
-			var wad = into ?? new Dictionary<string, string>();
+			var wad = new Dictionary<string, string>();
 			string name = null;
 			var lines = new List<string>();
 			foreach (string raw in (text + "\n[]").Split('\n'))
@@ -21,7 +21,7 @@ namespace Toolbox
 				string line = raw.TrimEnd('\r');
 				if (line.Length >= 2 && line[0] == '[' && line[line.Length - 1] == ']')
 				{
-					if (name != null && (keys == null || System.Array.IndexOf(keys, name) >= 0))
+					if (name != null)
 					{
 						wad[name] = string.Join("\n", lines).TrimEnd('\n');
 					}
