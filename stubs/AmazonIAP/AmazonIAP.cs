@@ -19,8 +19,6 @@ namespace Prime31
         public static readonly List<AmazonItem> availableItems = new();
         public static readonly List<string[]> itemDataRequests = new();
         public static readonly List<string> purchaseRequests = new();
-        public static readonly List<AmazonReceipt> receipts = new();
-        public static bool itemDataRequestsFail;
         static readonly Dictionary<string, string> _armed = new();
         static string _payNext;
         static int _tokens;
@@ -28,11 +26,6 @@ namespace Prime31
         public static void initiateItemDataRequest(string[] skus)
         {
             itemDataRequests.Add((string[])skus.Clone());
-            if (itemDataRequestsFail)
-            {
-                AmazonIAPManager.itemDataRequestFailedEvent?.Invoke();
-                return;
-            }
             var unavailable = new List<string>();
             var found = new List<AmazonItem>();
             foreach (var sku in skus)
@@ -64,7 +57,6 @@ namespace Prime31
                 return;
             }
             var receipt = new AmazonReceipt { type = type, sku = sku, token = "token" + (++_tokens) };
-            receipts.Add(receipt);
             AmazonIAPManager.purchaseSuccessfulEvent?.Invoke(receipt);
         }
 
@@ -78,17 +70,11 @@ namespace Prime31
             AmazonIAPManager.purchaseUpdatesRequestSuccessfulEvent?.Invoke(revokedSkus ?? new List<string>(), receipts ?? new List<AmazonReceipt>());
         }
 
-        public static void FailPurchaseUpdates() { AmazonIAPManager.purchaseUpdatesRequestFailedEvent?.Invoke(); }
-
-        public static void SetSdkAvailable(bool available) { AmazonIAPManager.onSdkAvailableEvent?.Invoke(available); }
-
         public static void Reset()
         {
             availableItems.Clear();
             itemDataRequests.Clear();
             purchaseRequests.Clear();
-            receipts.Clear();
-            itemDataRequestsFail = false;
             _armed.Clear();
             _payNext = null;
             _tokens = 0;

@@ -5,15 +5,14 @@ using UnityEngine;
 
 public static class ChartboostAndroid
 {
-    public static string appId, appSignature;
+    public static string appId;
     public static readonly List<string> cacheRequests = new();
     public static readonly List<string> shown = new();
     public static readonly HashSet<string> cached = new();
-    public static int moreAppsCacheRequests, moreAppsShown;
 
     public static void init(string appId, string appSignature, bool shouldRequestInterstitialsInFirstSession)
     {
-        ChartboostAndroid.appId = appId; ChartboostAndroid.appSignature = appSignature;
+        ChartboostAndroid.appId = appId;
     }
 
     public static void cacheInterstitial(string location) { cacheRequests.Add(location); }
@@ -26,9 +25,9 @@ public static class ChartboostAndroid
         cached.Remove(location);
     }
 
-    public static void cacheMoreApps() { moreAppsCacheRequests++; }
+    public static void cacheMoreApps() { }
 
-    public static void showMoreApps() { moreAppsShown++; }
+    public static void showMoreApps() { }
 
     public static void CacheSucceeds(string location)
     {
@@ -41,21 +40,12 @@ public static class ChartboostAndroid
     // reason: "dismiss", "close" or "click".
     public static void FinishInterstitial(string reason) { ChartboostAndroidManager.didFinishInterstitialEvent?.Invoke(reason); }
 
-    public static void CacheMoreAppsSucceeds() { ChartboostAndroidManager.didCacheMoreAppsEvent?.Invoke(); }
-
-    public static void CacheMoreAppsFails() { ChartboostAndroidManager.didFailToCacheMoreAppsEvent?.Invoke(); }
-
-    public static void FinishMoreApps(string reason) { ChartboostAndroidManager.didFinishMoreAppsEvent?.Invoke(reason); }
-
-    public static void CloseMoreApps() { ChartboostAndroidManager.didCloseMoreAppsEvent?.Invoke(); }
-
     public static void Reset()
     {
-        appId = appSignature = null;
+        appId = null;
         cacheRequests.Clear();
         shown.Clear();
         cached.Clear();
-        moreAppsCacheRequests = moreAppsShown = 0;
         Prime31.StandIn.ClearEvents(typeof(ChartboostAndroidManager));
     }
 }

@@ -7,19 +7,13 @@ public enum FlurryAdPlacement { FullScreen, BannerTop, BannerBottom }
 public static class FlurryAndroid
 {
     public static readonly List<(string apiKey, bool initializeAds)> sessions = new();
-    public static string userId;
-    public static int? age;
     public static readonly List<(string name, Dictionary<string, string> parameters, bool timed)> events = new();
-    public static readonly List<string> endedTimedEvents = new();
-    public static readonly List<(string space, FlurryAdPlacement placement)> adsFetched = new();
-    public static readonly List<(string space, FlurryAdPlacement placement)> adsDisplayed = new();
-    public static readonly List<string> adsRemoved = new();
 
     public static void onStartSession(string apiKey, bool initializeAds, bool enableTestAds) { sessions.Add((apiKey, initializeAds)); }
 
-    public static void setUserID(string userId) { FlurryAndroid.userId = userId; }
+    public static void setUserID(string userId) { }
 
-    public static void setAge(int age) { FlurryAndroid.age = age; }
+    public static void setAge(int age) { }
 
     public static void logEvent(string eventName, bool isTimed) { events.Add((eventName, null, isTimed)); }
 
@@ -28,32 +22,20 @@ public static class FlurryAndroid
         events.Add((eventName, parameters == null ? null : new Dictionary<string, string>(parameters), isTimed));
     }
 
-    public static void endTimedEvent(string eventName) { endedTimedEvents.Add(eventName); }
+    public static void endTimedEvent(string eventName) { }
 
-    public static void fetchAdsForSpace(string adSpace, FlurryAdPlacement placement) { adsFetched.Add((adSpace, placement)); }
+    public static void fetchAdsForSpace(string adSpace, FlurryAdPlacement placement) { }
 
-    public static void displayAd(string adSpace, FlurryAdPlacement placement, long timeout) { adsDisplayed.Add((adSpace, placement)); }
+    public static void displayAd(string adSpace, FlurryAdPlacement placement, long timeout) { }
 
-    public static void removeAd(string adSpace) { adsRemoved.Add(adSpace); }
-
-    public static void ReceiveAd(string space) { FlurryAndroidManager.spaceDidReceiveAdEvent?.Invoke(space); }
-
-    public static void FailAd(string space) { FlurryAndroidManager.spaceDidFailToReceiveAdEvent?.Invoke(space); }
+    public static void removeAd(string adSpace) { }
 
     public static void CloseAd(string space) { FlurryAndroidManager.onAdClosedEvent?.Invoke(space); }
-
-    public static void FailRender(string space) { FlurryAndroidManager.onRenderFailedEvent?.Invoke(space); }
 
     public static void Reset()
     {
         sessions.Clear();
-        userId = null;
-        age = null;
         events.Clear();
-        endedTimedEvents.Clear();
-        adsFetched.Clear();
-        adsDisplayed.Clear();
-        adsRemoved.Clear();
         Prime31.StandIn.ClearEvents(typeof(FlurryAndroidManager));
     }
 }

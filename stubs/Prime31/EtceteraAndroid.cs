@@ -7,7 +7,6 @@ public static class EtceteraAndroid
     public static readonly List<string> webViewUrls = new();
     public static readonly List<string[]> alerts = new(); // title, message, button
     public static readonly List<string[]> prompts = new(); // title, message, hint, text, positive, negative
-    public static int progressDialogHides;
 
     public static void showWebView(string url) { webViewUrls.Add(url); }
 
@@ -21,7 +20,7 @@ public static class EtceteraAndroid
         prompts.Add(new[] { title, message, promptHintText, promptText, positiveButton, negativeButton });
     }
 
-    public static void hideProgressDialog() { progressDialogHides++; }
+    public static void hideProgressDialog() { }
 
     public static void AnswerPrompt(string text) { EtceteraAndroidManager.promptFinishedWithTextEvent?.Invoke(text); }
 
@@ -32,7 +31,6 @@ public static class EtceteraAndroid
         webViewUrls.Clear();
         alerts.Clear();
         prompts.Clear();
-        progressDialogHides = 0;
         Prime31.StandIn.ClearEvents(typeof(EtceteraAndroidManager));
     }
 }

@@ -10,9 +10,8 @@ public static class FacebookAndroid
     static readonly List<object> _permissions = new();
 
     public static bool initialised;
-    public static int loginCalls, logoutCalls;
+    public static int loginCalls;
     public static readonly List<string[]> reauthorizations = new();
-    public static readonly List<(string type, Dictionary<string, string> parameters)> dialogs = new();
     public static readonly List<Dictionary<string, object>> shareDialogs = new();
 
     public static void init(bool printKeyHash) { initialised = true; }
@@ -27,7 +26,6 @@ public static class FacebookAndroid
 
     public static void logout()
     {
-        logoutCalls++;
         _session = false;
         _accessToken = null;
         _permissions.Clear();
@@ -38,10 +36,7 @@ public static class FacebookAndroid
         reauthorizations.Add((string[])permissions.Clone());
     }
 
-    public static void showDialog(string dialogType, Dictionary<string, string> parameters)
-    {
-        dialogs.Add((dialogType, parameters == null ? null : new Dictionary<string, string>(parameters)));
-    }
+    public static void showDialog(string dialogType, Dictionary<string, string> parameters) { }
 
     // The caller clears its dictionary right after the call, so a copy is kept.
     public static void showFacebookShareDialog(Dictionary<string, object> parameters)
@@ -60,8 +55,6 @@ public static class FacebookAndroid
         FacebookManager.sessionOpenedEvent?.Invoke();
     }
 
-    public static void FailLogin(string error) { FacebookManager.loginFailedEvent?.Invoke(new P31Error(error)); }
-
     // With no permissions given, grants those of the last reauthorization request.
     public static void GrantPublishPermissions(params string[] permissions)
     {
@@ -77,24 +70,15 @@ public static class FacebookAndroid
         FacebookManager.reauthorizationSucceededEvent?.Invoke();
     }
 
-    public static void RefuseReauthorization(string error) { FacebookManager.reauthorizationFailedEvent?.Invoke(new P31Error(error)); }
-
-    public static void CompleteDialog(string url) { FacebookManager.dialogCompletedWithUrlEvent?.Invoke(url); }
-
-    public static void FailDialog(string error) { FacebookManager.dialogFailedEvent?.Invoke(new P31Error(error)); }
-
     public static void SucceedShareDialog(Dictionary<string, object> result) { FacebookManager.shareDialogSucceededEvent?.Invoke(result); }
-
-    public static void FailShareDialog(string error) { FacebookManager.shareDialogFailedEvent?.Invoke(new P31Error(error)); }
 
     // Resets the whole family: also Facebook.instance and FacebookManager.
     public static void Reset()
     {
         logout();
         initialised = false;
-        loginCalls = logoutCalls = 0;
+        loginCalls = 0;
         reauthorizations.Clear();
-        dialogs.Clear();
         shareDialogs.Clear();
         Facebook.Reset();
         StandIn.ClearEvents(typeof(FacebookManager));

@@ -20,8 +20,6 @@ namespace Prime31
     {
         public string message;
 
-        public P31Error(string message) { this.message = message; }
-
         public override string ToString() { return message; }
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for the SpriteMesh sprite renderer: quads with a colour and size each; edits show only after ApplyChanges.
+// Stand-in for the SpriteMesh sprite renderer: quads with a colour and size each.
 using UnityEngine;
 
 public class SpriteMesh : MonoBehaviour
@@ -10,7 +10,6 @@ public class SpriteMesh : MonoBehaviour
     }
 
     public Element[] elements = new Element[0];
-    public Color[] appliedColors = new Color[0]; // what is "on screen"
 
     public MeshRenderer meshRenderer
     {
@@ -21,10 +20,5 @@ public class SpriteMesh : MonoBehaviour
         }
     }
 
-    public void ApplyChanges()
-    {
-        appliedColors = new Color[elements.Length];
-        for (int i = 0; i < elements.Length; i++)
-            appliedColors[i] = elements[i].color;
-    }
+    public void ApplyChanges() { }
 }

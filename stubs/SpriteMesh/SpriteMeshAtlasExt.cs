@@ -1,9 +1,8 @@
-// Stand-in for the SpriteMesh atlas extension: a frame on the SpriteMesh; visible takes effect at once.
+// Stand-in for the SpriteMesh atlas extension: visible takes effect at once.
 using UnityEngine;
 
 public class SpriteMeshAtlasExt : MonoBehaviour
 {
-    public string frame;
     public bool autoSize = true;
     public Vector2 customSize;
 

@@ -5,13 +5,13 @@ using System.Collections.Generic;
 
 public static class TwitterAndroid
 {
-    public static string consumerKey, consumerSecret, username;
+    public static string consumerKey, username;
     public static int loginDialogs;
     public static readonly List<string> posts = new();
 
     public static void init(string consumerKey, string consumerSecret)
     {
-        TwitterAndroid.consumerKey = consumerKey; TwitterAndroid.consumerSecret = consumerSecret;
+        TwitterAndroid.consumerKey = consumerKey;
     }
 
     public static bool isLoggedIn() { return username != null; }
@@ -22,15 +22,11 @@ public static class TwitterAndroid
 
     public static void LogIn(string name) { username = name; TwitterAndroidManager.loginSucceededEvent?.Invoke(name); }
 
-    public static void FailLogin(string error) { TwitterAndroidManager.loginFailedEvent?.Invoke(error); }
-
     public static void CompleteRequest() { TwitterAndroidManager.requestSucceededEvent?.Invoke(); }
-
-    public static void FailRequest(string error) { TwitterAndroidManager.requestFailedEvent?.Invoke(error); }
 
     public static void Reset()
     {
-        consumerKey = consumerSecret = username = null;
+        consumerKey = username = null;
         loginDialogs = 0;
         posts.Clear();
         Prime31.StandIn.ClearEvents(typeof(TwitterAndroidManager));

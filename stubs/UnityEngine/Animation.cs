@@ -148,36 +148,19 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        bool _playing;
-
-        public bool isPlaying { get { return _playing; } }
-        public void Play() { _playing = true; }
-        public void Stop() { _playing = false; }
+        public void Play() { }
         public void Clear() { }
     }
 
-    public class AudioClip : Object
-    {
-        /// <summary>Stand-in constructor (Unity's clips come from assets).</summary>
-        public AudioClip(string name) { _name = name; }
-    }
+    public class AudioClip : Object { }
 
-    /// <summary>Keeps what it was asked: clip, volume, mute, loop, playing; PlayOneShot clips are recorded.</summary>
+    /// <summary>Keeps what it was asked: mute, loop.</summary>
     public class AudioSource : Behaviour
     {
-        [field: SerializeField] public AudioClip clip { get; set; }
-        [field: SerializeField] public float volume { get; set; } = 1f;
         [field: SerializeField] public bool mute { get; set; }
         [field: SerializeField] public bool loop { get; set; }
-        public bool isPlaying { get; private set; }
-        public float time { get; set; }
 
-        /// <summary>Stand-in: every clip given to PlayOneShot, in order.</summary>
-        public readonly List<AudioClip> oneShots = new List<AudioClip>();
-
-        public void Play() { isPlaying = clip != null; }
-        public void Stop() { isPlaying = false; time = 0f; }
-        public void Pause() { isPlaying = false; }
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { oneShots.Add(clip); }
+        public void Play() { }
+        public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
     }
 }

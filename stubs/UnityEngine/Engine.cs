@@ -41,15 +41,6 @@ namespace UnityEngine
         /// <summary>Runs ceil(seconds * 60) frames.</summary>
         public static void Run(float seconds) { Step((int)Math.Ceiling(seconds * 60.0 - 1e-4)); }
 
-        public static void SendApplicationPause(bool paused) { SendAll("OnApplicationPause", paused); }
-        public static void SendApplicationFocus(bool focus) { SendAll("OnApplicationFocus", focus); }
-
-        static void SendAll(string message, object value)
-        {
-            foreach (var b in behaviours.ToArray())
-                if (b is MonoBehaviour m && !m.destroyed && m.awoken && m.go.activeInHierarchy) Send(m, message, value);
-        }
-
         static void Frame()
         {
             frameCount++;
@@ -238,7 +229,7 @@ namespace UnityEngine
             bool more;
             try { more = c.routine.MoveNext(); }
             catch { c.done = true; c.owner.routines.Remove(c); throw; }
-            if (c.done) return; // stopped from inside (SetActive(false), StopAllCoroutines, Destroy)
+            if (c.done) return; // stopped from inside (SetActive(false), Destroy)
             if (!more)
             {
                 c.done = true;

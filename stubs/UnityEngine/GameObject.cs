@@ -53,23 +53,10 @@ namespace UnityEngine
             return c;
         }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (var c in comps) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
-            return null;
-        }
-
         public T GetComponent<T>()
         {
             foreach (var c in comps) if (c is T t && !c.destroyed) return t;
             return default(T);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            var r = new List<T>();
-            foreach (var c in comps) if (c is T t && !c.destroyed) r.Add(t);
-            return r.ToArray();
         }
 
         public T GetComponentInChildren<T>()
@@ -110,7 +97,6 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
 
         public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)

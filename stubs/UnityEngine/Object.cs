@@ -9,10 +9,8 @@ namespace UnityEngine
 {
     public class Object
     {
-        static int s_ids;
         internal string _name = "";
         internal bool destroyed, dying, queued;
-        int _id = ++s_ids;
 
         public string name
         {
@@ -20,7 +18,6 @@ namespace UnityEngine
             set { var c = this as Component; if (c != null && (object)c.go != null) c.go._name = value; else _name = value; }
         }
 
-        public int GetInstanceID() { return _id; }
         public override string ToString() { return destroyed ? "null" : name + " (" + GetType().FullName + ")"; }
         public override bool Equals(object other) { return other == null ? destroyed : other is Object o && this == o; }
         public override int GetHashCode() { return RuntimeHelpers.GetHashCode(this); }
@@ -38,7 +35,6 @@ namespace UnityEngine
             if (obj != null && !obj.queued) { obj.queued = true; Engine.doomed.Add(obj); }
         }
 
-        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
         public static void DontDestroyOnLoad(Object target) { }
 
         public static Object Instantiate(Object original)
@@ -49,7 +45,7 @@ namespace UnityEngine
             if ((object)go == null)
             {
                 var copy = (Object)original.MemberwiseClone();
-                copy._id = ++s_ids; copy.queued = copy.dying = false;
+                copy.queued = copy.dying = false;
                 copy._name = original.name + "(Clone)";
                 return copy;
             }
@@ -165,7 +161,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Method)]
     public sealed class ContextMenu : Attribute
     {
-        public ContextMenu(string name) { menuItem = name; }
-        public readonly string menuItem;
+        public ContextMenu(string name) { }
     }
 }

@@ -63,7 +63,6 @@ namespace UnityEngine
         Material _own;
 
         public bool enabled { get { return _enabled; } set { _enabled = value; } }
-        public Material sharedMaterial { get { return _shared; } set { _shared = value; _own = null; } }
 
         /// <summary>First read makes this renderer's own copy of the shared material (or a new one).</summary>
         public Material material
@@ -86,10 +85,7 @@ namespace UnityEngine
     /// <summary>Orthographic; the view is centred on transform.position, screen origin bottom-left in pixels.</summary>
     public class Camera : Behaviour
     {
-        [field: SerializeField] public bool orthographic { get; set; } = true;
         [field: SerializeField] public float orthographicSize { get; set; } = 1024f;
-
-        public float aspect { get { return (float)Screen.width / Screen.height; } }
 
         /// <summary>The first enabled camera on an active object, in creation order.</summary>
         public static Camera main

@@ -58,7 +58,6 @@ namespace UnityEngine
         }
 
         public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isEditor { get { return false; } }
         public static int targetFrameRate { get; set; } = -1;
         public static ThreadPriority backgroundLoadingPriority { get; set; } = ThreadPriority.BelowNormal;
 
@@ -66,18 +65,15 @@ namespace UnityEngine
         public static readonly List<string> loadedLevels = new List<string>();
         /// <summary>Stand-in: the scenes that LoadLevel builds, by name, as the start registers them.</summary>
         public static readonly Dictionary<string, Action> levelBuilders = new Dictionary<string, Action>();
-        /// <summary>Stand-in: the URLs given to OpenURL.</summary>
-        public static readonly List<string> openedURLs = new List<string>();
 
         public static void LoadLevel(string name) { loadedLevels.Add(name); Action build; if (levelBuilders.TryGetValue(name, out build)) build(); }
         public static void LoadLevelAdditive(string name) { loadedLevels.Add(name); }
         public static AsyncOperation LoadLevelAdditiveAsync(string levelName) { loadedLevels.Add(levelName); return new AsyncOperation(2); }
-        public static void OpenURL(string url) { openedURLs.Add(url); }
         public static void RegisterLogCallback(LogCallback handler) { logCallback = handler; }
 
         internal static void Reset()
         {
-            logCallback = null; loadedLevels.Clear(); levelBuilders.Clear(); openedURLs.Clear();
+            logCallback = null; loadedLevels.Clear(); levelBuilders.Clear();
             targetFrameRate = -1; backgroundLoadingPriority = ThreadPriority.BelowNormal;
         }
     }
@@ -94,7 +90,6 @@ namespace UnityEngine
         public static void Log(object message) { Write(LogType.Log, message, ""); }
         public static void LogWarning(object message) { Write(LogType.Warning, message, ""); }
         public static void LogError(object message) { Write(LogType.Error, message, ""); }
-        public static void LogException(Exception exception) { Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace); }
 
         static void Write(LogType type, object message, string trace)
         {
@@ -129,7 +124,6 @@ namespace UnityEngine
         public Vector2 position { get { return _pos; } }
         public Vector2 deltaPosition { get { return _delta; } }
         public TouchPhase phase { get { return _phase; } }
-        public int tapCount { get { return 1; } }
     }
 
     public static class Input
@@ -138,9 +132,7 @@ namespace UnityEngine
         static readonly Dictionary<int, Vector2> s_last = new Dictionary<int, Vector2>();
         static Touch[] s_current = new Touch[0];
 
-        public static int touchCount { get { return s_current.Length; } }
         public static Touch[] touches { get { return (Touch[])s_current.Clone(); } }
-        public static Touch GetTouch(int index) { return s_current[index]; }
 
         /// <summary>Stand-in: queues a touch for the next frame only; deltaPosition is from this finger's last fed position.</summary>
         public static void FeedTouch(int fingerId, TouchPhase phase, Vector2 position)
@@ -208,7 +200,6 @@ namespace UnityEngine
 
         public WWW(string url)
         {
-            this.url = url;
             System.Threading.Tasks.Task.Run(async () =>
             {
                 try
@@ -224,16 +215,10 @@ namespace UnityEngine
             });
         }
 
-        public string url { get; private set; }
         public bool isDone { get { return _done; } }
         public string error { get { return _done ? _error : null; } }
         public byte[] bytes { get { return _done && _bytes != null ? _bytes : new byte[0]; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
-
-        public Texture2D texture
-        {
-            get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; }
-        }
     }
 
     public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, WP8Player }
