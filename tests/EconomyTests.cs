@@ -70,6 +70,7 @@ public class EconomyTests : World
 		Assert.True(Garage.instance.IsCarOwned(PlayerCarId.Roadster));
 		Assert.Equal((int)PlayerCarId.Roadster, PersistentData.garage.selectedCar);
 		Assert.Equal(8000, Currency.instance.nuts);
+		Assert.Equal(new[] { "Roadster", "2000" }, new[] { Event("CAR_PURCHASED")["Id"], Event("CAR_PURCHASED")["Nuts"] });
 		Assert.Equal(2, Multiplier.instance.GetCurrent());
 		Assert.Contains("<selectedCar>" + (int)PlayerCarId.Roadster + "</selectedCar>", File.ReadAllText(Path.Combine(Application.persistentDataPath, "save.xml")));
 		Assert.False(garage.mainButton.gameObject.activeSelf);

@@ -125,6 +125,22 @@ public class RunTests : World
 		Assert.Equal(GameState.SaveMe, GameStateManager.state);
 		Engine.Run(0.2f);
 		Assert.Equal(GameState.Ended, GameStateManager.state);
+
+		// Past the list the last cost repeats while unlimited; when limited, none is offered then.
+		_scene.ToScoreScreen();
+		Scene.Tap(_scene.ui.scoreScreen.tapToStartButton);
+		Scene.StepUntil(() => _scene.ui.currentScreen == _scene.ui.hudScreen);
+		var costs = new List<int>();
+		for (int i = 0; i < 5; ++i)
+		{
+			PlayerCar.instance.Crash();
+			costs.Add(SaveMe.instance.cost);
+			HudTab.onSaveMeActivated();
+		}
+		Assert.Equal(new[] { 1, 2, 4, 4, 4 }, costs);
+		Config.saveMe.unlimited = false;
+		PlayerCar.instance.Crash();
+		Assert.Equal(GameState.Ended, GameStateManager.state);
 	}
 
 	[Fact]
@@ -216,25 +232,5 @@ public class RunTests : World
 		Assert.True(Tutorial.instance.isActive);
 		Engine.Run(4.1f);
 		Assert.False(Tutorial.instance.isActive);
-	}
-
-	[Fact]
-	public void SaveMeCostsPastTheListRepeatTheLastOnlyWhenUnlimited()
-	{
-		Start();
-		Currency.instance.spanners = 20;
-		_scene.Play();
-		var costs = new List<int>();
-		for (int i = 0; i < 5; ++i)
-		{
-			PlayerCar.instance.Crash();
-			costs.Add(SaveMe.instance.cost);
-			HudTab.onSaveMeActivated();
-		}
-		Assert.Equal(new[] { 1, 2, 4, 4, 4 }, costs);
-
-		Config.saveMe.unlimited = false;
-		PlayerCar.instance.Crash();
-		Assert.Equal(GameState.Ended, GameStateManager.state);
 	}
 }

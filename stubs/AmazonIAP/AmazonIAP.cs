@@ -20,7 +20,6 @@ namespace Prime31
         public static readonly List<string[]> itemDataRequests = new();
         public static readonly List<string> purchaseRequests = new();
         static readonly Dictionary<string, string> _armed = new();
-        static string _payNext;
         static int _tokens;
 
         public static void initiateItemDataRequest(string[] skus)
@@ -39,18 +38,13 @@ namespace Prime31
             AmazonIAPManager.itemDataRequestFinishedEvent?.Invoke(unavailable, found);
         }
 
-        // Paid only if armed by Pay(sku) or PayNextPurchase(), once per arming.
+        // Paid only if armed by Pay(sku), once per arming.
         public static void initiatePurchaseRequest(string sku)
         {
             purchaseRequests.Add(sku);
             string type;
             if (_armed.TryGetValue(sku, out type))
                 _armed.Remove(sku);
-            else
-            {
-                type = _payNext;
-                _payNext = null;
-            }
             if (type == null)
             {
                 AmazonIAPManager.purchaseFailedEvent?.Invoke(availableItems.Exists(i => i.sku == sku) ? "FAILED" : "INVALID_SKU");
@@ -63,8 +57,6 @@ namespace Prime31
         // type: "CONSUMABLE" or "ENTITLED".
         public static void Pay(string sku, string type = "CONSUMABLE") { _armed[sku] = type; }
 
-        public static void PayNextPurchase(string type = "CONSUMABLE") { _payNext = type; }
-
         public static void RaisePurchaseUpdates(List<string> revokedSkus, List<AmazonReceipt> receipts)
         {
             AmazonIAPManager.purchaseUpdatesRequestSuccessfulEvent?.Invoke(revokedSkus ?? new List<string>(), receipts ?? new List<AmazonReceipt>());
@@ -76,7 +68,6 @@ namespace Prime31
             itemDataRequests.Clear();
             purchaseRequests.Clear();
             _armed.Clear();
-            _payNext = null;
             _tokens = 0;
             StandIn.ClearEvents(typeof(AmazonIAPManager));
         }
