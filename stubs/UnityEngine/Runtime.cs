@@ -117,35 +117,30 @@ namespace UnityEngine
     public struct Touch
     {
         internal int _finger;
-        internal Vector2 _pos, _delta;
+        internal Vector2 _pos;
         internal TouchPhase _phase;
 
         public int fingerId { get { return _finger; } }
         public Vector2 position { get { return _pos; } }
-        public Vector2 deltaPosition { get { return _delta; } }
         public TouchPhase phase { get { return _phase; } }
     }
 
     public static class Input
     {
         static readonly List<Touch> s_queued = new List<Touch>();
-        static readonly Dictionary<int, Vector2> s_last = new Dictionary<int, Vector2>();
         static Touch[] s_current = new Touch[0];
 
         public static Touch[] touches { get { return (Touch[])s_current.Clone(); } }
 
-        /// <summary>Stand-in: queues a touch for the next frame only; deltaPosition is from this finger's last fed position.</summary>
+        /// <summary>Stand-in: queues a touch for the next frame only.</summary>
         public static void FeedTouch(int fingerId, TouchPhase phase, Vector2 position)
         {
-            Vector2 last;
-            var d = phase != TouchPhase.Began && s_last.TryGetValue(fingerId, out last) ? position - last : Vector2.zero;
-            s_last[fingerId] = position;
-            s_queued.Add(new Touch { _finger = fingerId, _pos = position, _delta = d, _phase = phase });
+            s_queued.Add(new Touch { _finger = fingerId, _pos = position, _phase = phase });
         }
 
         internal static void BeginFrame() { s_current = s_queued.ToArray(); s_queued.Clear(); }
         internal static void EndFrame() { s_current = new Touch[0]; }
-        internal static void Reset() { s_queued.Clear(); s_last.Clear(); s_current = new Touch[0]; }
+        internal static void Reset() { s_queued.Clear(); s_current = new Touch[0]; }
     }
 
     public class YieldInstruction { }
