@@ -121,10 +121,10 @@ public class Ads : MyMonoBehaviour
         // Vungle ad. It stops after one ad has been shown.
         while (_adOnHome == AdType.Vungle)
         {
-            // The embargo and the _canShowOnHome flag are not checked here, only the current
-            // screen and whether a Vungle ad is available.
-            if (UI.instance.currentScreen == UI.instance.homeScreen && VGLManager.system.IsAdAvailable())
+            // Like the cached-ad callbacks, this keeps to the embargo and the one ad per visit.
+            if (canShowAds && _canShowOnHome && UI.instance.currentScreen == UI.instance.homeScreen && VGLManager.system.IsAdAvailable())
             {
+                _canShowOnHome = false;
                 ShowVungleAd();
                 break;
             }
@@ -422,6 +422,8 @@ public class Ads : MyMonoBehaviour
 
         MusicController.instance.Mute();
 
+        // A shown ad is used up, so CacheAdsCR requests the next one.
+        _fuseboxxAdState = FuseboxxAdState.NotAvailable;
         FuseboxxSystem.instance.ShowAd();
     }
 

@@ -109,6 +109,7 @@ public class AndroidFAA : FAASystem
 		if (!_sessionActive)
 		{
 			FlurryAndroid.onStartSession (_key, __ads == FAA.Ads.None ? false : true, false);
+			_sessionActive = true;
 		}
 	}
 

@@ -160,13 +160,7 @@ public class BankTab : UITab
 		cameraScroller.onTouchMoving += () => SetElementsDisabled(true);
 		cameraScroller.onTouchFinished += () => SetElementsDisabled(!ShopIAP.instance.productsAvailable);
 
-		ShopIAP.onStateChanged += (ShopIAPCacheState state) =>
-		{
-			if (state == ShopIAPCacheState.ProductsAvailable)
-			{
-				Refresh();
-			}
-		};
+		ShopIAP.onStateChanged += OnShopIAPStateChanged;
 
 		// Just to reduce runtime clutter with inactive "master" clone UI objects
 		Destroy(this.bankButtonOverlay.gameObject);
@@ -177,6 +171,11 @@ public class BankTab : UITab
 		this.nutsButton = null;
 		Destroy(spannersButton.gameObject);
 		this.spannersButton = null;
+	}
+
+	private void OnDestroy()
+	{
+		ShopIAP.onStateChanged -= OnShopIAPStateChanged;
 	}
 
 	public override void Show()
@@ -242,6 +241,14 @@ public class BankTab : UITab
     #endregion
 
     #region Event Handlers
+
+	private void OnShopIAPStateChanged(ShopIAPCacheState state)
+	{
+		if (state == ShopIAPCacheState.ProductsAvailable)
+		{
+			Refresh();
+		}
+	}
 
     private void OnButton(ConfigData_Shop_Category category, ConfigData_Shop_Item item)
 	{

@@ -88,19 +88,23 @@ public class BoostsTab : UITab
 		BoostsTabItem.onBuyButtonPressed += OnBuyButtonPressed;
 		BoostsTabItem.onStateChanged += OnStateChanged;
 		// Opening or closing changes an item's height, so the whole list is laid out again.
-		BoostsTabItem.onOpening += (BoostsTabItem a, float b) => RepositionElements();
-		BoostsTabItem.onClosing += (BoostsTabItem a, float b) => RepositionElements();
+		BoostsTabItem.onOpening += OnOpeningOrClosing;
+		BoostsTabItem.onClosing += OnOpeningOrClosing;
 
 		cameraScroller.onTouchMoving += () => SetElementsDisabled(true);
 		cameraScroller.onTouchFinished += () => SetElementsDisabled(false);
 
-		ShopIAP.onStateChanged += (ShopIAPCacheState state) =>
-		{
-			if (state == ShopIAPCacheState.ProductsAvailable)
-			{
-				Refresh();
-			}
-		};
+		ShopIAP.onStateChanged += OnShopIAPStateChanged;
+	}
+
+	private void OnDestroy()
+	{
+		BoostsTabItem.onTouched -= OnTouched;
+		BoostsTabItem.onBuyButtonPressed -= OnBuyButtonPressed;
+		BoostsTabItem.onStateChanged -= OnStateChanged;
+		BoostsTabItem.onOpening -= OnOpeningOrClosing;
+		BoostsTabItem.onClosing -= OnOpeningOrClosing;
+		ShopIAP.onStateChanged -= OnShopIAPStateChanged;
 	}
 
 	public override void Show()
@@ -162,6 +166,19 @@ public class BoostsTab : UITab
     #endregion
 
     #region Event Handlers
+
+	private void OnOpeningOrClosing(BoostsTabItem item, float height)
+	{
+		RepositionElements();
+	}
+
+	private void OnShopIAPStateChanged(ShopIAPCacheState state)
+	{
+		if (state == ShopIAPCacheState.ProductsAvailable)
+		{
+			Refresh();
+		}
+	}
 
     /// <summary>
     /// Closes at most one other open item, relying on only one being open at a time.

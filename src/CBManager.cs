@@ -57,6 +57,10 @@ public class CBManager : MonoBehaviour
 		Config config;
 #if UNITY_ANDROID
 		config = AndroidUtils.isAmazonBuild ? android_amazon : android_google;
+#elif UNITY_IPHONE
+		config = iOS;
+#else
+		config = editor;
 #endif
 		if (config.disabled)
 		{
@@ -68,6 +72,8 @@ public class CBManager : MonoBehaviour
 			_system = gameObject.AddComponent<AndroidCB> ();
 #elif UNITY_IPHONE
 			_system = gameObject.AddComponent<iOSCB> ();
+#else
+			_system = gameObject.AddComponent<DummyCB> ();
 #endif
 			appId = config.appId;
 			appSignature = config.appSignature;

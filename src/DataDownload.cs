@@ -124,7 +124,9 @@ public class DataDownload : MonoBehaviour
 		{
 			if (success)
 			{
-				int dataVersion = int.Parse (www.text);
+				// A reply that is not a number counts as no newer version.
+				int dataVersion;
+				int.TryParse (www.text, out dataVersion);
 				if (dataVersion > cachedDataVersion)
 				{
 					downloadWad = true;

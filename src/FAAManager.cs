@@ -57,7 +57,13 @@ public class FAAManager : MonoBehaviour
 		bool analytics = true;
 		Destroy (GetComponent<EditorFAA> ());
 		Config config;
+#if UNITY_ANDROID
 		config = android;
+#elif UNITY_IPHONE
+		config = iOS;
+#else
+		config = editor;
+#endif
 		if (config.disabled)
 		{
 			_system = gameObject.AddComponent<DummyFAA> ();
@@ -66,6 +72,10 @@ public class FAAManager : MonoBehaviour
 		{
 #if UNITY_ANDROID
 			_system = gameObject.AddComponent<AndroidFAA> ();
+#elif UNITY_IPHONE
+			_system = gameObject.AddComponent<iOSFAA> ();
+#else
+			_system = gameObject.AddComponent<DummyFAA> ();
 #endif
 			key = config.key;
 			ads = config.ads;

@@ -197,6 +197,11 @@ public class GarageTab : UITab
     scrollingAlertRoot = null;
   }
 
+  private void OnDestroy()
+  {
+    Garage.onSetDriverOwned -= OnGarageSetDriverOwned;
+  }
+
   private void Update()
   {
     UpdateScrollingElementsScale(_scrollingLists[Mode.Car].elements);

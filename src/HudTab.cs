@@ -94,6 +94,16 @@ public class HudTab : UITab
         }
     }
 
+    private void OnDestroy()
+    {
+        GameStateManager.onGameStateTransition -= OnGameStateTransition;
+        CurrentGame.onMetricChanged -= OnMetricChanged;
+        Shield.onStateChanged -= OnShieldStateChanged;
+        ScoreTable.onTableUpdated -= OnScoreTableUpdated;
+        ProfilePictureCache.onCached -= OnProfilePictureCached;
+        ChunkManager.onPlayerCarDidEnterChunk -= onPlayerCarDidEnterChunk;
+    }
+
     public override void Show()
     {
         base.Show();

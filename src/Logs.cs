@@ -72,9 +72,9 @@ public class Logs : MySingletonMonoBehaviour<Logs>
 				id = "warning";
 			if (log.logType == LogType.Error)
 				id = "error";
-			// Example row text: "14:03:07.045  message". The message is inserted without HTML
-			// escaping and the stack trace is not shown.
-			var dateString = string.Format("{0}.{1:000}  {2}", log.dateTime.ToLongTimeString(), log.dateTime.Millisecond, log.logString);
+			// Example row text: "14:03:07.045  message". The message is HTML-escaped and the stack
+			// trace is not shown.
+			var dateString = string.Format("{0}.{1:000}  {2}", log.dateTime.ToLongTimeString(), log.dateTime.Millisecond, System.Security.SecurityElement.Escape(log.logString));
 
 			sb.AppendFormat("<tr>");
 			sb.AppendFormat("<td align=\"left\">");

@@ -201,10 +201,10 @@ public class Notification : MyMonoBehaviour
 		else if (nType == NotificationType.MissionHint)
 		{
 			if (!string.IsNullOrEmpty(nText)) UIHelper.SetText(missionHintText, nText);
-			// MissionHint needs a MissionSet.Mission context, which is dereferenced without a
-			// check.
+			// A MissionSet.Mission context shows its progress bar; without one, or once completed,
+			// the bar is hidden.
 			var mission = n.context as MissionSet.Mission;
-			if (mission.completed)
+			if (mission == null || mission.completed)
 			{
 				missionBar.gameObject.SetActive(false);
 			}

@@ -17,9 +17,14 @@ public class ScoreNutsMultiplier : MyMonoBehaviour
 		base.Awake();
 
 		multiplierTextAnimation = multiplierText.animation;
-		// Static events are subscribed here with no matching unsubscribe.
 		CurrentGame.onMetricChanged += OnMetricChanged;
 		Multiplier.onChanged += OnMultiplierChanged;
+	}
+
+	private void OnDestroy()
+	{
+		CurrentGame.onMetricChanged -= OnMetricChanged;
+		Multiplier.onChanged -= OnMultiplierChanged;
 	}
 
 	private void Refresh()

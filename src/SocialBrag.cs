@@ -44,6 +44,12 @@ public class SocialBrag : MyMonoBehaviour
 		FacebookManager.shareDialogSucceededEvent += OnShareDialogSucceeded;
 	}
 
+	private void OnDestroy()
+	{
+		FacebookManager.shareDialogFailedEvent -= OnShareDialogFailed;
+		FacebookManager.shareDialogSucceededEvent -= OnShareDialogSucceeded;
+	}
+
 	public void ShowRewards(bool show)
 	{
 		facebookBragReward.gameObject.SetActive(show);

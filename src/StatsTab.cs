@@ -73,6 +73,11 @@ public class StatsTab :UITab
         ProfilePictureCache.onCached += OnProfilePictureCached;
     }
 
+    private void OnDestroy()
+    {
+        ProfilePictureCache.onCached -= OnProfilePictureCached;
+    }
+
     public override void Show()
     {
         base.Show();

@@ -61,6 +61,13 @@ public class TextEntry : MonoBehaviour
 		EtceteraAndroidManager.promptFinishedWithTextEvent += Done;
 		EtceteraAndroidManager.promptCancelledEvent += Cancelled;
 	}
+
+
+	void OnDestroy()
+	{
+		EtceteraAndroidManager.promptFinishedWithTextEvent -= Done;
+		EtceteraAndroidManager.promptCancelledEvent -= Cancelled;
+	}
 	
 	
 	

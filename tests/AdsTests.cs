@@ -93,6 +93,9 @@ public class AdsTests : World
 		FuseboxxAndroid.CloseAd();
 		Assert.False(MusicController.instance.source.mute);
 		Assert.False(MyInput.instance.inputDisabled);
+		// The shown ad is used up: the next caching pass asks for another.
+		Engine.Run(10f);
+		Assert.Equal(2, FuseboxxAndroid.requests);
 
 		GoTo(_other);
 		GoTo(_scene.ui.scoreScreen);
@@ -104,6 +107,25 @@ public class AdsTests : World
 		Assert.True(MusicController.instance.source.mute);
 		VungleAndroid.EndAd(100);
 		Assert.False(MusicController.instance.source.mute);
+	}
+
+	[Fact]
+	public void AVungleHomeAdWaitsForTheEmbargoThenShowsOncePerVisit()
+	{
+		Boot(config => config.Replace("adOnHome=\"Chartboost\"", "adOnHome=\"Vungle\""));
+		Start();
+		VungleAndroid.videoAvailable = true;
+		Engine.Step(2);
+		Assert.Empty(VungleAndroid.shown);
+
+		PersistentData.lifetime.games = 3;
+		GoTo(_other);
+		GoTo(_scene.home);
+		Assert.Single(VungleAndroid.shown);
+		VungleAndroid.EndAd(100);
+		VungleAndroid.videoAvailable = true;
+		Engine.Step(2);
+		Assert.Single(VungleAndroid.shown);
 	}
 
 	[Fact]

@@ -142,6 +142,10 @@ public class ServiceTests : World
 				Restart();
 				Assert.Equal("Moi", Text.Get("me"));
 
+				server.Answer("/data/android/android/test/dv.txt", "<html>Not Found</html>");
+				Restart();
+				Assert.Equal("Moi", Text.Get("me"));
+
 				server.Dispose();
 				Restart();
 				Assert.Equal("Moi", Text.Get("me"));
@@ -204,6 +208,18 @@ public class ServiceTests : World
 		EtceteraAndroid.CancelPrompt();
 		Assert.Equal(new[] { "typed", null }, answers);
 		Assert.Equal(InputLayer.UI, MyInput.instance.topLayer);
+
+		// A text entry destroyed and made again: an answer reaches the new one only.
+		GameObject entry = TextEntry.instance.gameObject;
+		UnityEngine.Object.Destroy(TextEntry.instance);
+		Engine.Step();
+		entry.AddComponent<TextEntry>();
+		Engine.Step();
+		MyInput.instance.PushInputLayer(InputLayer.Popup);
+		TextEntry.instance.Show(answers.Add);
+		EtceteraAndroid.AnswerPrompt("again");
+		Assert.Equal(new[] { "typed", null, "again" }, answers);
+		Assert.Equal(InputLayer.Popup, MyInput.instance.topLayer);
 
 		Alert.instance.ShowInfo("Info", "{0} nuts", 5);
 		Assert.Equal(new[] { "Info", "5 nuts", "OK" }, EtceteraAndroid.alerts[0]);

@@ -1,4 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Prime31;
 using UnityEngine;
 using Xunit;
 
@@ -131,5 +135,45 @@ public class UiTests : World
 		Assert.False(notification.missionComplete.gameObject.activeSelf);
 		Assert.True(notification.challengeCompleteNuts.visible);
 		Assert.Equal("250", notification.challengeCompleteNutsText.text);
+
+		// A hint without a mission hides the mission bar, and the banners go on.
+		notification.AddPendingNotification(NotificationType.MissionHint, "Hint");
+		notification.AddPendingNotification(NotificationType.MissionComplete, "Next");
+		Scene.StepUntil(() => shown.Count == 3);
+		Assert.False(notification.missionBar.gameObject.activeSelf);
+		Scene.StepUntil(() => shown.Count == 4);
+	}
+
+	[Fact]
+	public void UnloadingTheUISceneLeavesNoHandlerOfItsObjectsOnStaticEvents()
+	{
+		Boot();
+		var scene = new UiScene();
+		scene.AddRunScreens();
+		scene.AddTab<BoostsTab>(UI.Id.Boosts, Tabs.FillBoosts);
+		scene.AddTab<StatsTab>(UI.Id.Stats, Tabs.FillStats);
+		scene.AddTab<BankTab>(UI.Id.Bank, Tabs.FillBank);
+		scene.AddTab<GarageTab>(UI.Id.Garage, Tabs.FillGarage);
+		Scene.Add<ScoreNutsMultiplier>(scene.root);
+		scene.Start();
+		UnityEngine.Object.Destroy(scene.root);
+		Engine.Step();
+
+		var kept = new List<string>();
+		foreach (Type type in typeof(Main).Assembly.GetTypes().Concat(typeof(FacebookManager).Assembly.GetTypes()))
+		{
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				Delegate handlers = type.ContainsGenericParameters ? null : field.GetValue(null) as Delegate;
+				foreach (Delegate handler in handlers == null ? new Delegate[0] : handlers.GetInvocationList())
+				{
+					if (handler.Target is UnityEngine.Object o && o == null)
+					{
+						kept.Add(type.Name + "." + field.Name + ": " + handler.Method.DeclaringType.Name);
+					}
+				}
+			}
+		}
+		Assert.Empty(kept);
 	}
 }
